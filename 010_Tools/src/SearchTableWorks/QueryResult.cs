@@ -1,0 +1,9 @@
+namespace SearchTableWorks
+{
+    public enum QueryResult
+    {
+        ERROR,
+        SUCCESS,
+        NONE
+    }
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace Structure
+{
+    internal interface INode
+    {
+        #region Properties
+        List<BasicObject> Parents { get; set; }
+        #endregion  // Properties
+    }
+}

@@ -1,0 +1,11 @@
+namespace Structure
+{
+    public enum LuminaireType : int
+    {
+        Simple = 0,
+        SimpleWithModel = 1,
+        SimpleLED = 2,
+        SimpleWithModelLED = 3,
+        Complex = 4
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace Structure
+{
+    public enum SortMode : int
+    {
+        Index = 0,
+        Name
+    }
+}

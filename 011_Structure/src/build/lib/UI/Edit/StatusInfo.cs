@@ -1,0 +1,8 @@
+namespace Structure
+{
+    public enum StatusInfo : int
+    {
+        Deleted = 0,
+    }
+
+}
