@@ -232,7 +232,7 @@ namespace PlugInUtilities
 
         private static string GetDatabasePathManually(string Manufacturer)
         {
-			string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "RalneRen PlugIns\\" + Manufacturer + "\\Catalogue.dxb");
+			string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "RalneRen PlugIns", Manufacturer, "Catalogue.dxb");
 
             if (!File.Exists(path))
             {
@@ -278,14 +278,14 @@ namespace PlugInUtilities
         public static void WritePlugInErrorInformation(string fileName, string method, string errorMsg, string stackTrace)
         {
 
-            string filePath = string.Format(@"{0}\Dialux", Environment.GetFolderPath(Environment.SpecialFolder.Personal));
+            string filePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Dialux");
 
             //check the directory exists, if not create it
             if (!Directory.Exists(filePath))
                 Directory.CreateDirectory(filePath);
 
             //concat the file name
-            filePath += "\\RalneRen PlugIn Error Information.txt";
+            filePath = Path.Combine(filePath, "RalneRen PlugIn Error Information.txt");
 
 
             StringBuilder strBuild = new StringBuilder();

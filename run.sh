@@ -1,0 +1,39 @@
+#!/usr/bin/env bash
+# The project's commands:
+#   ./run.sh test                 build everything, run all tests under Xvfb, print "N passed, N failed"
+#   ./run.sh plugin               start the PlugIn (starts the Ralneren host stand-in first when it isn't running)
+set -uo pipefail
+cd "$(dirname "$0")"
+
+build() {
+    dotnet build Catalogue.slnx -c Debug -nologo -v q || exit 1
+    mkdir -p stubs/Ralneren/Host/bin
+    cc -O2 -o stubs/Ralneren/Host/bin/Ralneren stubs/Ralneren/Host/Ralneren.c || exit 1
+}
+
+case "${1:-}" in
+    test)
+        build
+        runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
+        out=$(mktemp)
+        xvfb-run -a mono "$runner" tests/bin/Debug/net48/Tests.dll -noshadow -parallel none 2>&1 | tee "$out"
+        summary=$(grep -E "Total: [0-9]+, Errors: [0-9]+, Failed: [0-9]+" "$out" | tail -1)
+        rm -f "$out"
+        total=$(sed -E 's/.*Total: ([0-9]+).*/\1/' <<<"$summary")
+        errors=$(sed -E 's/.*Errors: ([0-9]+).*/\1/' <<<"$summary")
+        failed=$(sed -E 's/.*Failed: ([0-9]+).*/\1/' <<<"$summary")
+        skipped=$(sed -E 's/.*Skipped: ([0-9]+).*/\1/' <<<"$summary")
+        if [ -z "$summary" ]; then echo "0 passed, 1 failed"; exit 1; fi
+        failed=$((failed + errors))
+        echo "$((total - failed - skipped)) passed, $failed failed"
+        [ "$failed" -eq 0 ] && [ "$total" -gt 0 ]
+        ;;
+    plugin)
+        build
+        pgrep -x Ralneren >/dev/null || (stubs/Ralneren/Host/bin/Ralneren &)
+        exec mono 007_PlugIn/bin/Debug/net48/PlugIn.exe
+        ;;
+    *)
+        sed -n '2,5p' "$0"; exit 2
+        ;;
+esac
