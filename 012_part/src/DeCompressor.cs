@@ -137,6 +137,7 @@ namespace ZipDeCompressor
                             String fileName = Path.Combine(targetDirectory, ze.Name);
                             if (!IsInsideDirectory(targetDirectory, fileName))
                                 continue;
+                            Directory.CreateDirectory(Path.GetDirectoryName(fileName));
                             File.WriteAllBytes(fileName, bytes);
                             listFileNames.Add(fileName);
                         }

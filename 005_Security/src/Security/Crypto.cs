@@ -315,6 +315,7 @@ namespace Dial.Security.Cryptography
             try
             {
                 bytesRead = cryptStream.Read(plainTextBuffer, 0, plainTextBuffer.Length);
+                cryptStream.Close();
             }
             catch
             {
@@ -323,7 +324,6 @@ namespace Dial.Security.Cryptography
             finally
             {
                 memoryStream.Close();
-                cryptStream.Close();
             }
 
             return UnicodeEncoding.Unicode.GetString(plainTextBuffer, 0, bytesRead);
@@ -355,6 +355,7 @@ namespace Dial.Security.Cryptography
             try
             {
                 bytesRead = cryptStream.Read(plainTextBuffer, 0, plainTextBuffer.Length);
+                cryptStream.Close();
             }
             catch
             {
@@ -363,7 +364,6 @@ namespace Dial.Security.Cryptography
             finally
             {
                 memoryStream.Close();
-                cryptStream.Close();
             }
 
             return UnicodeEncoding.Unicode.GetString(plainTextBuffer, 0, bytesRead);
