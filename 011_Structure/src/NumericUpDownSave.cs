@@ -10,7 +10,7 @@ namespace Structure
             get { return base.Value; }
             set
             {
-                if (UpDownType == UpDownType.Default)
+                if (UpDownType == UpDownType.BestFit)
                 {
                     if (value <= base.Maximum && value >= base.Minimum)
                     { base.Value = value; }

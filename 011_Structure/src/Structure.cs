@@ -444,7 +444,7 @@ namespace Structure
             get
             {
                 foreach (File file in Files)
-                { if (file != null && file.NodeSubType == (int)NodeSubTypes.Photometry3D) { return file; } }
+                { if (file != null && file.NodeSubType == (int)NodeSubTypes.Photometry) { return file; } }
                 return null;
             }
             set { SetPhotometryFile(value); }
@@ -459,7 +459,7 @@ namespace Structure
             bool flag = false;
             for (int i = 0; i < Files.Count; i++)
             {
-                if (Files[i] != null && Files[i].NodeSubType == (int)NodeSubTypes.Photometry3D)
+                if (Files[i] != null && Files[i].NodeSubType == (int)NodeSubTypes.Photometry)
                 {
                     Files[i] = photometryFile;
                     flag = true;

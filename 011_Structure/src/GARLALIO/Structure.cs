@@ -301,7 +301,7 @@ namespace Structure
 				return true;
 
 			int articleStatus = this.GetArticleStatus(nodeId, transaction);
-			if ((articleStatus & (int)(ArticleStatus.ArchivedDeleted)) == (int)(ArticleStatus.ArchivedDeleted))
+			if ((articleStatus & (int)(ArticleStatus.Deleted)) == (int)(ArticleStatus.Deleted))
 				return true;
 
 			return false;

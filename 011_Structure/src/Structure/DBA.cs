@@ -3,8 +3,6 @@ using System;
 using System.Data.OleDb;
 using Dial.Data.OleDatabases;
 using System.Collections.Generic;
-using Dial.Ralneren.M3DToolBox;
-using Dial.Ralneren.Structure;
 using Dial.Ralneren.LuminaireDataTools;
 
 namespace Structure
@@ -26,7 +24,7 @@ namespace Structure
 				{
 					foreach (Information info in lamp.Infos)
 					{
-						if (info.DialDefined == 1 && info.InformationTypeID == (int)InfoTypes.GUID)
+						if (info.DialDefined == 1 && info.InformationTypeID == (int)InfoTypes.UpdateGuid)
 						{
 							if (this.CheckInformationInDB(info, true) == -1)
 								break;
@@ -41,7 +39,7 @@ namespace Structure
 					OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter> parameters = new OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter>();
 					OleDatabaseCommandParameter parameter = new OleDatabaseCommandParameter("LampID", OleDbType.Integer, lamp.ID);
 					OleDatabaseCommandParameter parameter2 = new OleDatabaseCommandParameter("NodeTypeID", OleDbType.Integer, (int)NodeTypes.Lamp);
-					OleDatabaseCommandParameter parameter3 = new OleDatabaseCommandParameter("NodeSubTypeID", OleDbType.Integer, (int)NodeSubTypes.Instance);
+					OleDatabaseCommandParameter parameter3 = new OleDatabaseCommandParameter("NodeSubTypeID", OleDbType.Integer, (int)NodeSubTypes.Lamp);
 					parameters.Add(parameter);
 					parameters.Add(parameter2);
 					parameters.Add(parameter3);
@@ -53,7 +51,7 @@ namespace Structure
 					}
 					if (lamp.LampTypeID != -1)
 					{
-						if (this.AssertNodeInDB(lamp.LampTypeID, (int)NodeTypes.DesignCategory, (int)NodeSubTypes.Type, false, true) != NodeResult.Success)
+						if (this.AssertNodeInDB(lamp.LampTypeID, (int)NodeTypes.DesignCriterion, (int)NodeSubTypes.DCLampType, false, true) != NodeResult.Success)
 						{
 							throw new ReferenceNotFoundException("LampTypeNode check failed!");
 						}
@@ -194,7 +192,7 @@ namespace Structure
 				this.BeginTransaction();
 				try
 				{
-					NodeResult lampExists = AssertNodeInDB(lamp.ID, (int)NodeTypes.Lamp, (int)NodeSubTypes.Instance, true, true);
+					NodeResult lampExists = AssertNodeInDB(lamp.ID, (int)NodeTypes.Lamp, (int)NodeSubTypes.Lamp, true, true);
 					if (lampExists == NodeResult.NodeMarkedDeleted)
 					{
 						if (!this.UndeleteLamp(lamp.ID, true))
@@ -208,7 +206,7 @@ namespace Structure
 						OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter> parameters = new OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter>();
 						OleDatabaseCommandParameter parameter = new OleDatabaseCommandParameter("LampID", OleDbType.Integer, lamp.ID);
 						OleDatabaseCommandParameter parameter2 = new OleDatabaseCommandParameter("NodeTypeID", OleDbType.Integer, (int)NodeTypes.Lamp);
-						OleDatabaseCommandParameter parameter3 = new OleDatabaseCommandParameter("NodeSubTypeID", OleDbType.Integer, (int)NodeSubTypes.Instance);
+						OleDatabaseCommandParameter parameter3 = new OleDatabaseCommandParameter("NodeSubTypeID", OleDbType.Integer, (int)NodeSubTypes.Lamp);
 						parameters.Add(parameter);
 						parameters.Add(parameter2);
 						parameters.Add(parameter3);
@@ -297,10 +295,10 @@ namespace Structure
 							}
 						}
 					}
-					this.DeleteNodeLinkByChildNodeType(lamp.ID, (int)NodeTypes.DesignCategory, (int)NodeSubTypes.Type, true);
+					this.DeleteNodeLinkByChildNodeType(lamp.ID, (int)NodeTypes.DesignCriterion, (int)NodeSubTypes.DCLampType, true);
 					if (lamp.LampTypeID != -1)
 					{
-						if (this.AssertNodeInDB(lamp.LampTypeID, (int)NodeTypes.DesignCategory, (int)NodeSubTypes.Type, false, true) != NodeResult.Success)
+						if (this.AssertNodeInDB(lamp.LampTypeID, (int)NodeTypes.DesignCriterion, (int)NodeSubTypes.DCLampType, false, true) != NodeResult.Success)
 						{
 							throw new ReferenceNotFoundException("LampTypeNode check failed!");
 						}
@@ -580,14 +578,14 @@ namespace Structure
 		}
 		public void DeleteAllDesignCategorieLinks(int parentID, bool transaction)
 		{
-			DeleteNodeLinkByChildNodeType(parentID, (int)NodeTypes.DesignCategory, transaction);
+			DeleteNodeLinkByChildNodeType(parentID, (int)NodeTypes.DesignCriterion, transaction);
 		}
 		public int GetLampPhotometryFileNodeID(int lampNodeID, bool transaction)
 		{
 			OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter> parameters = new OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter>();
 			OleDatabaseCommandParameter param = new OleDatabaseCommandParameter("LampNodeID", OleDbType.Integer, lampNodeID);
-			OleDatabaseCommandParameter param2 = new OleDatabaseCommandParameter("NodeTypeID", OleDbType.Integer, (int)NodeTypes.Files);
-			OleDatabaseCommandParameter param3 = new OleDatabaseCommandParameter("NodeSubTypeID", OleDbType.Integer, (int)NodeSubTypes.FTL);
+			OleDatabaseCommandParameter param2 = new OleDatabaseCommandParameter("NodeTypeID", OleDbType.Integer, (int)NodeTypes.File);
+			OleDatabaseCommandParameter param3 = new OleDatabaseCommandParameter("NodeSubTypeID", OleDbType.Integer, (int)NodeSubTypes.Photometry);
 			parameters.Add(param);
 			parameters.Add(param2);
 			parameters.Add(param3);

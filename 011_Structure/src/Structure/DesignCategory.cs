@@ -30,7 +30,7 @@ namespace Structure
           //find the right ldi and set name
           foreach (LanguageDependentInformation tempLDI in this.m_LangDepInfos)
           {
-             if (tempLDI.InformationTypeID == (int)InfoTypes.Name && tempLDI.DialDefined == 1)
+             if (tempLDI.InformationTypeID == (int)LanguageDependentInfoTypes.Name && tempLDI.DialDefined == 1)
              {
                 found = true;
                 tempID = tempLDI.ID;
@@ -44,7 +44,7 @@ namespace Structure
                 LDI.Content = name;
                 LDI.ID = tempID;
                 LDI.DialDefined = 1;
-                LDI.InformationTypeID = (int)InfoTypes.Name;
+                LDI.InformationTypeID = (int)LanguageDependentInfoTypes.Name;
                 LDI.LangID = langID;
                 this.m_LangDepInfos.Add(LDI);
                 break;
@@ -57,7 +57,7 @@ namespace Structure
              LDI.Content = name;
              LDI.ID = tempID;
              LDI.DialDefined = 1;
-             LDI.InformationTypeID = (int)InfoTypes.Name;
+             LDI.InformationTypeID = (int)LanguageDependentInfoTypes.Name;
              LDI.LangID = langID;
              this.m_LangDepInfos.Add(LDI);
           }
@@ -74,7 +74,7 @@ namespace Structure
           //find the right ldi and get the name
           foreach (LanguageDependentInformation l in this.m_LangDepInfos)
           {
-             if ((l.InformationTypeID == (int)InfoTypes.Name) && (l.DialDefined == 1))
+             if ((l.InformationTypeID == (int)LanguageDependentInfoTypes.Name) && (l.DialDefined == 1))
              {
                 tempLDI = l;
                 break;
@@ -124,7 +124,7 @@ namespace Structure
           //find the right ldi and get the ldi
           foreach (LanguageDependentInformation l in this.m_LangDepInfos)
           {
-             if ((l.InformationTypeID == (int)InfoTypes.Name) && (l.DialDefined == 1))
+             if ((l.InformationTypeID == (int)LanguageDependentInfoTypes.Name) && (l.DialDefined == 1))
              {
                 tempLDI = l;
                 break;

@@ -17,7 +17,7 @@ namespace Structure
 
         public GeometryCombiOptional()
         {
-            NodeType = (int)Structure.NodeTypes.GeometryCombiOptional;
+            NodeType = (int)Structure.NodeTypes.GeometryCombiOptionals;
         }
     }
 }

@@ -17,7 +17,7 @@ namespace Structure
 
         public LampGeometry()
         {
-            NodeType = (int)NodeTypes.LampType;
+            NodeType = (int)NodeTypes.Lamp;
             NodeSubType = 2;	// normalized
         }
 

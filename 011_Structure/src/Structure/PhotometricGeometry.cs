@@ -54,7 +54,7 @@ namespace Structure
             {
                 foreach (File f in Files)
                 {
-                    if (f.NodeSubType == (int)NodeSubTypes.FileLdc)
+                    if (f.NodeSubType == (int)NodeSubTypes.Photometry)
                     {
                         return f;
                     }
@@ -66,7 +66,7 @@ namespace Structure
                 bool found = false;
                 for (int a = 0; a < Files.Count; a++)
                 {
-                    if (Files[a].NodeSubType == (int)NodeSubTypes.FileLdc)
+                    if (Files[a].NodeSubType == (int)NodeSubTypes.Photometry)
                     {
                         found = true;
                         Files[a] = value;
@@ -76,7 +76,7 @@ namespace Structure
 
                 if (!found && value != null)
                 {
-                    value.NodeSubType = (int)NodeSubTypes.FileLdc;
+                    value.NodeSubType = (int)NodeSubTypes.Photometry;
                     Files.Add(value);
                 }
             }

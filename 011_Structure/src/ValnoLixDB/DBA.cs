@@ -9,15 +9,10 @@ using System.Runtime.InteropServices;
 
 using Dial;
 using Dial.Data.OleDatabases;
-using Dial.Graphics;
 using Dial.Photometry;
-using Dial.Ralneren.Data;
 using Dial.Ralneren.LuminaireDataTools;
-using Dial.Ralneren.M3DToolBox;
 using Dial.Ralneren.UnifiedLuminaireData;
 using Structure;
-using IESFormat;
-using UNITyFormat;
 
 namespace Structure
 {
@@ -580,7 +575,7 @@ namespace Structure
 						else if (article.Rows[0]["ArticleStatusID"] != DBNull.Value)
 						{
 							int statusID = Convert.ToInt32(article.Rows[0]["ArticleStatusID"]);
-							if ((statusID & (int)ARTICLESTATUS.DELETED) == (int)ARTICLESTATUS.DELETED)
+							if ((statusID & (int)ArticleStatus.Deleted) == (int)ArticleStatus.Deleted)
 								result |= NodeResult.NodeMarkedDeleted;
 						}
 						else

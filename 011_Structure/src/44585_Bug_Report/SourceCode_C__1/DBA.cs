@@ -5,12 +5,8 @@ using System.Data.OleDb;
 using System.Drawing;
 using System.IO;
 using Dial.Data.OleDatabases;
-using Dial.IO.PathFunctions;
-using GeneralTools;
 using Dial.Ralneren.LuminaireDataTools;
-using Dial.Ralneren.M3DToolbox;
 using Dial.Photometry;
-using CSpectrumUtilities;
 
 namespace Structure
 {
@@ -209,11 +205,11 @@ namespace Structure
 
         public DataTable GetGroupTable(int groupID, int langID, bool transaction) {
             OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter> ocpc = new OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter>();
-            OleDatabaseCommandParameter param0 = new OleDatabaseCommandParameter("NodeTypeID", OleDbType.Integer, (int)Catalogue.NodeType.Group);
+            OleDatabaseCommandParameter param0 = new OleDatabaseCommandParameter("NodeTypeID", OleDbType.Integer, (int)NodeTypes.Group);
             OleDatabaseCommandParameter param1 = new OleDatabaseCommandParameter("NodeSubTypeID", OleDbType.Integer, groupID);
             OleDatabaseCommandParameter param2 = new OleDatabaseCommandParameter("LangID", OleDbType.Integer, langID);
-            OleDatabaseCommandParameter param3 = new OleDatabaseCommandParameter("InfoType", OleDbType.Integer, (int)Catalogue.InformationType.NameSortNo);
-            OleDatabaseCommandParameter param4 = new OleDatabaseCommandParameter("LDIType", OleDbType.Integer, (int)Catalogue.LDInfoType.Name);
+            OleDatabaseCommandParameter param3 = new OleDatabaseCommandParameter("InfoType", OleDbType.Integer, (int)InfoTypes.SortNo);
+            OleDatabaseCommandParameter param4 = new OleDatabaseCommandParameter("LDIType", OleDbType.Integer, (int)LanguageDependentInfoTypes.Name);
             ocpc.Add(param0);
             ocpc.Add(param1);
             ocpc.Add(param2);
@@ -242,7 +238,7 @@ namespace Structure
             List<Group> groupList = new List<Group>();
             OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter> ocpc = new OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter>();
             OleDatabaseCommandParameter param0 = new OleDatabaseCommandParameter("NodeID", OleDbType.Integer, nodeID);
-            OleDatabaseCommandParameter param1 = new OleDatabaseCommandParameter("NodeTypeGroup", OleDbType.Integer, (int)Catalogue.NodeType.Group);
+            OleDatabaseCommandParameter param1 = new OleDatabaseCommandParameter("NodeTypeGroup", OleDbType.Integer, (int)NodeTypes.Group);
             ocpc.Add(param0);
             ocpc.Add(param1);
 
@@ -288,7 +284,7 @@ namespace Structure
         public List<Group> GetGroupList(int groupSubTypeID, int langID, bool transaction) {
             List<Group> groupList = new List<Group>();
             OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter> ocpc = new OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter>();
-            OleDatabaseCommandParameter param0 = new OleDatabaseCommandParameter("NodeTypeID", OleDbType.Integer, (int)Catalogue.NodeType.Group);
+            OleDatabaseCommandParameter param0 = new OleDatabaseCommandParameter("NodeTypeID", OleDbType.Integer, (int)NodeTypes.Group);
             OleDatabaseCommandParameter param1 = new OleDatabaseCommandParameter("NodeSubTypeID", OleDbType.Integer, groupSubTypeID);
             ocpc.Add(param0);
             ocpc.Add(param1);
@@ -359,7 +355,7 @@ namespace Structure
             } else {
                 return null;
             }
-            group.NodeType = (int)Catalogue.NodeType.Group;
+            group.NodeType = (int)NodeTypes.Group;
             group.ID = groupNodeID;
             group.NodeSubType = nodeSubType;
 

@@ -4,7 +4,6 @@ using System.Data.OleDb;
 using Dial.Data.OleDatabases;
 using Dial.IO;
 using System.Data;
-using DStructureComparer;
 
 namespace Structure
 {
@@ -248,7 +247,7 @@ namespace Structure
         // check for volume
         for (int i = cl.Infos.Count - 1; i >= 0; i--)
         {
-          if ((cl.Infos[i].DialDefined == 1) && (cl.Infos[i].InformationTypeID == (int)DInformationType.ILIC))
+          if ((cl.Infos[i].DialDefined == 1) && (cl.Infos[i].InformationTypeID == (int)InfoTypes.ILIC))
           {
             int volume = (int)cl.Infos[i].NumericContent;
             m_TempIDTable[cl] = volume;

@@ -9,21 +9,13 @@ namespace Structure
     using Dial.IO;
     using Dial.Data;
     using Dial.Security.Cryptography;
-    using Dial.Graphics.Geometry2D;
-    using Dial.Graphics.Geometry3D;
 
     using Dial.Ralneren;
     using Dial.Ralneren.UnifiedLuminaireData;
     using Dial.Ralneren.LuminaireDataTools;
-    using Dial.Ralneren.DesignDataObjects;
-    using Dial.Ralneren.UnifiedLuminaireData.RalnerenModules;
-    using Dial.Ralneren.UnifiedLuminaireData.TextStructure;
 
     using System.Data.OleDb;
     using Dial.Data.OleDatabases;
-    using Dial.Ralneren.UnifiedLuminaireData.DesignComponents;
-    using Dial.Ralneren.UnifiedLuminaireData.DesignComponents.Photometry;
-    using Dial.Ralneren.UnifiedLuminaireData.DesignComponents.Equipment;
 
     public partial class DBA
     {
@@ -524,7 +516,7 @@ namespace Structure
         {
             Template template = new Template();
 
-            if (this.GetNodeTypeID(nodeID, transaction) == (int)NodeTypes.TemplateLuminaire)
+            if (this.GetNodeTypeID(nodeID, transaction) == (int)NodeTypes.Template)
             {
                 template.ID = nodeID;
                 template.NodeSubType = this.GetNodeSubTypeID(nodeID, transaction);
@@ -547,7 +539,7 @@ namespace Structure
 
             OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter> parameters;
             parameters = new OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter>();
-            OleDatabaseCommandParameter nodeTypeIDCP = new OleDatabaseCommandParameter("NodeTypeID", System.Data.OleDb.OleDbType.Integer, (int)NodeTypes.TemplateLuminaire);
+            OleDatabaseCommandParameter nodeTypeIDCP = new OleDatabaseCommandParameter("NodeTypeID", System.Data.OleDb.OleDbType.Integer, (int)NodeTypes.Template);
             OleDatabaseCommandParameter nodeSubTypeIDCP = new OleDatabaseCommandParameter("NodeSubTypeID", System.Data.OleDb.OleDbType.Integer, nodeSubType);
             parameters.Add(nodeTypeIDCP);
             parameters.Add(nodeSubTypeIDCP);

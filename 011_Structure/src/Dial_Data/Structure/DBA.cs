@@ -8,16 +8,8 @@ using System.Security.Cryptography;
 using System.Windows.Forms;
 using Dial.Data.OleDatabases;
 using Dial.Ralneren.LuminaireDataTools;
-using Dial.Ralneren.LuminaireDataTools.UX_MPF.UXMPF120;
-using Dial.Ralneren.LuminaireDataTools.UX_TMF.UXTMF120;
 using System.ComponentModel;
-using Dial.Ralneren.LuminaireDataTools.UX_TMF.UXTMF110;
-using Dial.Ralneren.LuminaireDataTools.UX_MPF;
-using Dial.Ralneren.LuminaireDataTools.UX_MPF.UXMPF100;
-using Dial.Ralneren.LuminaireDataTools.UX_MPF.UXMPF110;
 
-using LuminaireDataTextImporter;
-using Dial.Ralneren.Photometry;
 
 namespace Structure
 {
@@ -67,6 +59,7 @@ namespace Structure
             NodeSubTypeNull = 128,
             ArticleStatusMissing = 256,
             ArticleStatusNull = 512,
+            Undefined = 0,
         }
 
         private static Structure.ContentCache FileContentCache = new Structure.ContentCache();
@@ -205,16 +198,16 @@ namespace Structure
             List<Node> tables = GetTopNodes(lampNodeID, transaction);
             foreach (Node node in tables)
             {
-                if (node.Type != NodeTypes.Category && node.Type != NodeTypes.Module)
+                if (node.Type != NodeTypes.Article && node.Type != NodeTypes.Module)
                 {
                     if (IsLampUsed(node.Id, transaction))
                     {
                         return true;
                     }
                 }
-                else if (node.Type == NodeTypes.Category || node.Type == NodeTypes.Module)
+                else if (node.Type == NodeTypes.Article || node.Type == NodeTypes.Module)
                 {
-                    if (node.Type == NodeTypes.Category)
+                    if (node.Type == NodeTypes.Article)
                     {
                         int articleStatus = GetArticleStatus(node.Id, transaction);
                         if ((articleStatus & 16) != 0x10)
@@ -243,11 +236,11 @@ namespace Structure
             List<Node> tables = GetTopNodes(lampNodeID, transaction);
             foreach (Node node in tables)
             {
-                if (node.Type != NodeTypes.Category)
+                if (node.Type != NodeTypes.Article)
                 {
                     ret.AddRange(LampUsedInProducts(node.Id, transaction));
                 }
-                else if (node.Type == NodeTypes.Category)
+                else if (node.Type == NodeTypes.Article)
                 {
                     int articleStatus = GetArticleStatus(node.Id, transaction);
                     if ((articleStatus & 16) != 0x10)

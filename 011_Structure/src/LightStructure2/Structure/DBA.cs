@@ -168,8 +168,8 @@ namespace Structure
         {
             OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter> parameterList = new OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter> ( );
             OleDatabaseCommandParameter nodeIDParameter = new OleDatabaseCommandParameter ( "NodeID", OleDbType.Integer, nodeID );
-            OleDatabaseCommandParameter nodeTypeIDParameter = new OleDatabaseCommandParameter ( "NodeTypeID", OleDbType.Integer, (int)Node.NodeType.DaylightProducingBody );
-            OleDatabaseCommandParameter nodeSubTypeIDParameter = new OleDatabaseCommandParameter ( "NodeSubTypeID", OleDbType.Integer, (int)Node.DaylightProducingBodySubType.SupplementaryColor );
+            OleDatabaseCommandParameter nodeTypeIDParameter = new OleDatabaseCommandParameter ( "NodeTypeID", OleDbType.Integer, (int)NodeTypes.DesignCriterion );
+            OleDatabaseCommandParameter nodeSubTypeIDParameter = new OleDatabaseCommandParameter ( "NodeSubTypeID", OleDbType.Integer, (int)NodeSubTypes.DCLampType );
             parameterList.Add ( nodeIDParameter );
             parameterList.Add ( nodeTypeIDParameter );
             parameterList.Add ( nodeSubTypeIDParameter );
@@ -214,9 +214,9 @@ namespace Structure
         public DataTable GetLuminaireTable ( bool transaction )
         {
             OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter> parameterList = new OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter> ( );
-            OleDatabaseCommandParameter nodeTypeIDParameter = new OleDatabaseCommandParameter ( "NodeTypeID", OleDbType.Integer, (int)DWDataPool.Nodes.NodeType.LightEmittingObject );
-            OleDatabaseCommandParameter langDepInfoTypeIDParameter = new OleDatabaseCommandParameter ( "LangDepInfoTypeID", OleDbType.Integer, (int)DWDataPool.Nodes.Products.LightEmittingObjects.LangDepInfoType.None );
-            OleDatabaseCommandParameter langDepInfoTypeIDParameterNum = new OleDatabaseCommandParameter ( "LangDepInfoTypeIDNum", OleDbType.Integer, (int)DWDataPool.Nodes.Products.LightEmittingObjects.LangDepInfoType.ArticleNumberFull );
+            OleDatabaseCommandParameter nodeTypeIDParameter = new OleDatabaseCommandParameter ( "NodeTypeID", OleDbType.Integer, (int)NodeTypes.Article );
+            OleDatabaseCommandParameter langDepInfoTypeIDParameter = new OleDatabaseCommandParameter ( "LangDepInfoTypeID", OleDbType.Integer, (int)LanguageDependentInfoTypes.Name );
+            OleDatabaseCommandParameter langDepInfoTypeIDParameterNum = new OleDatabaseCommandParameter ( "LangDepInfoTypeIDNum", OleDbType.Integer, (int)LanguageDependentInfoTypes.Number );
             parameterList.Add ( nodeTypeIDParameter );
             parameterList.Add ( langDepInfoTypeIDParameter );
             parameterList.Add ( langDepInfoTypeIDParameterNum );
@@ -244,9 +244,9 @@ namespace Structure
             theString = theString + " )";
 
             OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter> parameterList = new OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter> ( );
-            OleDatabaseCommandParameter nodeTypeIDParameter = new OleDatabaseCommandParameter ( "NodeTypeID", OleDbType.Integer, (int)DWDataPool.Nodes.NodeType.LightEmittingObject );
-            OleDatabaseCommandParameter langDepInfoTypeIDParameter = new OleDatabaseCommandParameter ( "LangDepInfoTypeID", OleDbType.Integer, (int)DWDataPool.Nodes.Products.LightEmittingObjects.LangDepInfoType.None );
-            OleDatabaseCommandParameter langDepInfoTypeIDParameterNum = new OleDatabaseCommandParameter ( "LangDepInfoTypeIDNum", OleDbType.Integer, (int)DWDataPool.Nodes.Products.LightEmittingObjects.LangDepInfoType.ArticleNumberFull );
+            OleDatabaseCommandParameter nodeTypeIDParameter = new OleDatabaseCommandParameter ( "NodeTypeID", OleDbType.Integer, (int)NodeTypes.Article );
+            OleDatabaseCommandParameter langDepInfoTypeIDParameter = new OleDatabaseCommandParameter ( "LangDepInfoTypeID", OleDbType.Integer, (int)LanguageDependentInfoTypes.Name );
+            OleDatabaseCommandParameter langDepInfoTypeIDParameterNum = new OleDatabaseCommandParameter ( "LangDepInfoTypeIDNum", OleDbType.Integer, (int)LanguageDependentInfoTypes.Number );
             parameterList.Add ( nodeTypeIDParameter );
             parameterList.Add ( langDepInfoTypeIDParameter );
             parameterList.Add ( langDepInfoTypeIDParameterNum );

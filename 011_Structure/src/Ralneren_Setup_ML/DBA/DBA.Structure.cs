@@ -157,7 +157,7 @@ namespace Structure
 
                 DeleteAllNodeLinks(geoCombi.ID, transaction);
 
-                DeleteLinkByChildType(geoCombi.ID, (int)NodeTypes.GeometryModification, transaction);
+                DeleteLinkByChildType(geoCombi.ID, (int)TableNames.GeometryModification, transaction);
 
                 int geoModX = -1;
                 int geoModY = -1;
@@ -262,7 +262,7 @@ namespace Structure
         {
             if (geoCombiOpt.ID == -1)
             {  //Insert
-                int nodeID = CreateNewNode((int)NodeTypes.GeometryCombiOptional, 0, string.Empty, transaction);
+                int nodeID = CreateNewNode((int)NodeTypes.GeometryCombiOptionals, 0, string.Empty, transaction);
                 geoCombiOpt.ID = nodeID;
 
                 //Alle Link-Einträge in Table Informationslink, Langdepinfolinks und Nodelink zum Löschen vormerken 
@@ -349,7 +349,7 @@ namespace Structure
         {
             if (geoOpt.ID == -1)
             {  //Insert
-                int nodeID = CreateNewNode((int)NodeTypes.GeometryOptional, 0, string.Empty, transaction);
+                int nodeID = CreateNewNode((int)NodeTypes.GeometryOptionals, 0, string.Empty, transaction);
                 geoOpt.ID = nodeID;
 
                 //Alle Link-Einträge in Table Informationslink, Langdepinfolinks und Nodelink zum Löschen vormerken 
@@ -454,7 +454,7 @@ namespace Structure
         {
             if (geoMod.ID == -1)
             {  //Insert                
-                int id = GetNextFreeID(TableNames.GeometryModification, transaction);
+                int id = GetNextFreeID(TableNames.GeometryModification.ToString(), transaction);
                 geoMod.ID = id;
 
                 OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter> parameters =
@@ -719,7 +719,7 @@ namespace Structure
                 {
                     GeometryData geoData = geo.GeoData;
                     int idData = SaveGeometryData(geoData, transaction);
-                    DeleteLinkByChildType(nodeID, (int)NodeTypes.GeometryData, transaction);
+                    DeleteLinkByChildType(nodeID, (int)TableNames.Geometry, transaction);
                     if (!CheckLinkInDB(nodeID, TableNames.Node, idData, TableNames.Geometry, transaction))
                     {
                         CreateLink(nodeID, TableNames.Node, idData, TableNames.Geometry);
@@ -740,7 +740,7 @@ namespace Structure
                 SaveLangDepInfoList(geo, transaction);
                 //-------------------------------------------------------------
 
-                DeleteLinkByChildType(nodeID, (int)NodeTypes.GeometryModification, transaction);
+                DeleteLinkByChildType(nodeID, (int)TableNames.GeometryModification, transaction);
 
                 int geoModX = -1;
                 int geoModY = -1;
@@ -794,7 +794,7 @@ namespace Structure
                     }
 
                     //Link-Eintrag zu geoHeightLeo löschen
-                    DeleteLinkByChildType(geo.ID, (int)NodeTypes.GeometryHeightLEO, transaction);
+                    DeleteLinkByChildType(geo.ID, (int)TableNames.GeometryHeightLightEmittingObject, transaction);
 
                     if (pgeo.CHeights != null)
                     {
@@ -812,7 +812,7 @@ namespace Structure
                     }
 
                     //Link-Eintrag zu LightEmittingObjMF löschen
-                    DeleteLinkByChildType(geo.ID, (int)NodeTypes.LightEmittingObjMF, transaction);
+                    DeleteLinkByChildType(geo.ID, (int)TableNames.LightEmittingObjMF, transaction);
 
                     if (pgeo.PhotometryMFs != null)
                     { //Link-Eintrag zu LightEmittingObjMF neu anlegen                        
@@ -860,7 +860,7 @@ namespace Structure
         {
             if (pmf.ID == -1)
             {  //Insert
-                pmf.ID = GetNextFreeID(TableNames.LightEmittingObjMF, transaction);
+                pmf.ID = GetNextFreeID(TableNames.LightEmittingObjMF.ToString(), transaction);
 
                 OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter> parameters =
                     new OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter>();
@@ -921,7 +921,7 @@ namespace Structure
         {
             if (geoHeightData.ID == -1)
             {  //Insert
-                geoHeightData.ID = GetNextFreeID(TableNames.GeometryHeightLightEmittingObject, transaction);
+                geoHeightData.ID = GetNextFreeID(TableNames.GeometryHeightLightEmittingObject.ToString(), transaction);
 
                 OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter> parameters =
                     new OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter>();

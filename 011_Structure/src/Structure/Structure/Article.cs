@@ -61,7 +61,7 @@ namespace Structure
             {
                 foreach (File f in this.Files)
                 {
-                    if (f != null && f.NodeSubType == (int)NodeSubTypes.Preview)
+                    if (f != null && f.NodeSubType == (int)NodeSubTypes.PictureProduct)
                         return f;
                 }
                 return null;
@@ -71,14 +71,14 @@ namespace Structure
                 bool found = false;
                 for (int i = 0; i < this.Files.Count; i++)
                 {
-                    if (this.Files[i] != null && this.Files[i].NodeSubType == (int)NodeSubTypes.Preview)
+                    if (this.Files[i] != null && this.Files[i].NodeSubType == (int)NodeSubTypes.PictureProduct)
                     {
                         if (value == null)
                         {
                             this.Files.RemoveAt(i);
                             break;
                         }
-                        value.NodeSubType = (int)NodeSubTypes.Preview;
+                        value.NodeSubType = (int)NodeSubTypes.PictureProduct;
                         this.Files[i] = value;
                         found = true;
                         break;
@@ -86,7 +86,7 @@ namespace Structure
                 }
                 if (!found && value != null)
                 {
-                    value.NodeSubType = (int)NodeSubTypes.Preview;
+                    value.NodeSubType = (int)NodeSubTypes.PictureProduct;
                     this.Files.Add(value);
                 }
             }
@@ -189,27 +189,27 @@ namespace Structure
         #region Constructors
         public Article()
         {
-            NodeType = (int)NodeTypes.Group;
+            NodeType = (int)NodeTypes.Article;
         }
         public Article(int id)
         {
             m_ID = id;
-            NodeType = (int)NodeTypes.Group;
+            NodeType = (int)NodeTypes.Article;
         }
         public Article(string internalIdentifier)
         {
-            NodeType = (int)NodeTypes.Group;
+            NodeType = (int)NodeTypes.Article;
             m_InternalIdentifier = internalIdentifier;
         }
         public Article(int id, string internalIdentifier)
         {
-            NodeType = (int)NodeTypes.Group;
+            NodeType = (int)NodeTypes.Article;
             m_ID = id;
             m_InternalIdentifier = internalIdentifier;
         }
         public Article(int id, string internalIdentifier, DateTime timeStamp)
         {
-            NodeType = (int)NodeTypes.Group;
+            NodeType = (int)NodeTypes.Article;
             m_ID = id;
             m_InternalIdentifier = internalIdentifier;
             m_TimeStamp = timeStamp;

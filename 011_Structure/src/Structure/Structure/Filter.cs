@@ -15,7 +15,7 @@ namespace Structure
             {
                 foreach (File f in this.Files)
                 {
-                    if (f != null && f.NodeSubType == (int)NodeSubTypes.Preview)
+                    if (f != null && f.NodeSubType == (int)NodeSubTypes.PictureProduct)
                         return f;
                 }
                 return null;
@@ -25,7 +25,7 @@ namespace Structure
                 bool found = false;
                 for (int i = 0; i < this.Files.Count; i++)
                 {
-                    if (this.Files[i] != null && this.Files[i].NodeSubType == (int)NodeSubTypes.Preview)
+                    if (this.Files[i] != null && this.Files[i].NodeSubType == (int)NodeSubTypes.PictureProduct)
                     {
                         this.Files[i] = value;
                         found = true;
@@ -34,7 +34,7 @@ namespace Structure
                 }
                 if (!found && value != null)
                 {
-                    value.NodeSubType = (int)NodeSubTypes.Preview;
+                    value.NodeSubType = (int)NodeSubTypes.PictureProduct;
                     this.Files.Add(value);
                 }
             }
@@ -76,7 +76,7 @@ namespace Structure
         }
         public Filter()
         {
-            this.NodeType = (int)NodeTypes.Specification;
+            this.NodeType = (int)NodeTypes.Geometry;
             this.NodeSubType = (int)NodeSubTypes.Filter;
         }
 

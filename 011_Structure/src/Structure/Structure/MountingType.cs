@@ -28,7 +28,7 @@ namespace Structure
        
         public MountingType():base()
         {
-            this.NodeType = (int)NodeTypes.Parameter;
+            this.NodeType = (int)NodeTypes.Mounting;
         }
         public MountingType(int mountingTypeID)
         {

@@ -134,7 +134,7 @@ namespace Structure
                 foreach (NumberedObject no in m_ContentList)
                 {
                     if (no.Content is Information
-                       && ((Information)no.Content).InformationTypeID == (int)InfoTypes.SortNumber
+                       && ((Information)no.Content).InformationTypeID == (int)InfoTypes.SortNo
                        && ((Information)no.Content).DialDefined == 1)
                     {
                         info = (Information)no.Content;

@@ -5,9 +5,6 @@ namespace Structure {
 	using System.Collections.Generic;
 	using System.Windows.Forms;
 	using Dial.Data.OleDatabases;
-	using Dial.Data.OleDatabases.Extensions;
-	using Dial.Unified.Photometry;
-	using Dial.Unified.Luminaire;
 	
 	public partial class DBA {
 		#region Definitions
@@ -266,9 +263,9 @@ namespace Structure {
 			List<Item>  LDCList = new List<Item>();
 			
 			OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter> parameters = new OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter>();
-			OleDatabaseCommandParameter nodeTypeParam = new OleDatabaseCommandParameter("NodeTypeID", OleDbType.Integer, (int)DBNodeEnum.DescriptionElement);
-			OleDatabaseCommandParameter nodeSubTypeParam = new OleDatabaseCommandParameter("NodeSubTypeID", OleDbType.Integer, (int)DBDescriptionElementSubTypeEnum.LuminaireDistributionCurve);
-			OleDatabaseCommandParameter tableNameParam = new OleDatabaseCommandParameter("TableNameID", OleDbType.Integer, (int)ERPTableNameEnum.FileName);
+			OleDatabaseCommandParameter nodeTypeParam = new OleDatabaseCommandParameter("NodeTypeID", OleDbType.Integer, (int)NodeTypes.File);
+			OleDatabaseCommandParameter nodeSubTypeParam = new OleDatabaseCommandParameter("NodeSubTypeID", OleDbType.Integer, (int)NodeSubTypes.Photometry);
+			OleDatabaseCommandParameter tableNameParam = new OleDatabaseCommandParameter("TableNameID", OleDbType.Integer, (int)TableNames.FileName);
 			parameters.Add(nodeTypeParam);
 			parameters.Add(nodeSubTypeParam);
 			parameters.Add(tableNameParam);
@@ -294,10 +291,10 @@ namespace Structure {
 			List<LanguageDependentInformation> resultTable = new List<LanguageDependentInformation>();
 
 			OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter> parameters = new OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter>();
-			OleDatabaseCommandParameter nodeTypeParam = new OleDatabaseCommandParameter("NodeTypeID", OleDbType.Integer, (int)DBNodeEnum.ColourTempCategory);
+			OleDatabaseCommandParameter nodeTypeParam = new OleDatabaseCommandParameter("NodeTypeID", OleDbType.Integer, (int)NodeTypes.Group);
 			OleDatabaseCommandParameter nodeSubTypeParam = new OleDatabaseCommandParameter("NodeSubTypeID", OleDbType.Integer, (int)groupID);
 			OleDatabaseCommandParameter langParam = new OleDatabaseCommandParameter("LangID", OleDbType.Integer, (int)langID);
-			OleDatabaseCommandParameter LDITypeParam = new OleDatabaseCommandParameter("LDIType", OleDbType.Integer, (int)DBLanguageDependentInfoEnum.Article);
+			OleDatabaseCommandParameter LDITypeParam = new OleDatabaseCommandParameter("LDIType", OleDbType.Integer, (int)LanguageDependentInfoTypes.Name);
 			parameters.Add(nodeTypeParam);
 			parameters.Add(nodeSubTypeParam);
 			parameters.Add(langParam);
@@ -321,7 +318,7 @@ namespace Structure {
 				lang.ID = id1;
 				lang.Content = c;
 				lang.LangID = langID;
-				lang.InformationTypeID = (int)DBLanguageDependentInfoEnum.Article;
+				lang.InformationTypeID = (int)LanguageDependentInfoTypes.Name;
 				lang.DialDefined = 1;
 				lang.Tag = tagArray;
 				
@@ -370,7 +367,7 @@ namespace Structure {
 			
 			OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter> parameters = new OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter>();
 			OleDatabaseCommandParameter nodeIDParam = new OleDatabaseCommandParameter("NodeID", OleDbType.Integer, nodeID);
-			OleDatabaseCommandParameter DCNodeTypeIDParam = new OleDatabaseCommandParameter("DCNodeTypeID", OleDbType.Integer, (int)DBNodeEnum.DesignCategory);
+			OleDatabaseCommandParameter DCNodeTypeIDParam = new OleDatabaseCommandParameter("DCNodeTypeID", OleDbType.Integer, (int)NodeTypes.DesignCriterion);
 			parameters.Add(nodeIDParam);
 			parameters.Add(DCNodeTypeIDParam);
 			
@@ -400,8 +397,8 @@ namespace Structure {
 		
 		public DesignCategory GetDesignCategory(int dxID, int dcID, int langID, bool transaction) {
 			OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter> parameters = new OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter>();
-			OleDatabaseCommandParameter InfoTypeParam = new OleDatabaseCommandParameter("InfoTypeID", OleDbType.Integer, (int)DBInformationEnum.DXNumber);
-			OleDatabaseCommandParameter NodeTypeIDParam = new OleDatabaseCommandParameter("NodeTypeID", OleDbType.Integer, (int)DBNodeEnum.DesignCategory);
+			OleDatabaseCommandParameter InfoTypeParam = new OleDatabaseCommandParameter("InfoTypeID", OleDbType.Integer, (int)InfoTypes.RalnerenId);
+			OleDatabaseCommandParameter NodeTypeIDParam = new OleDatabaseCommandParameter("NodeTypeID", OleDbType.Integer, (int)NodeTypes.DesignCriterion);
 			OleDatabaseCommandParameter DCNodeSubTypeID = new OleDatabaseCommandParameter("NodeSubTypeID", OleDbType.Integer, dcID);
 			OleDatabaseCommandParameter DXIDParam = new OleDatabaseCommandParameter("DXID", OleDbType.Integer, dxID);
 			parameters.Add(InfoTypeParam);
@@ -432,7 +429,7 @@ namespace Structure {
 
 
 			OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter> parameters = new OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter>();
-			OleDatabaseCommandParameter NodeTypeIDParam = new OleDatabaseCommandParameter("NodeTypeID", OleDbType.Integer, (int)DBNodeEnum.DesignCategory);
+			OleDatabaseCommandParameter NodeTypeIDParam = new OleDatabaseCommandParameter("NodeTypeID", OleDbType.Integer, (int)NodeTypes.DesignCriterion);
 			OleDatabaseCommandParameter NodeSubTypeIDParam = new OleDatabaseCommandParameter("NodeSubTypeID", OleDbType.Integer, searchCriteriaID);
 			parameters.Add(NodeTypeIDParam);
 			parameters.Add(NodeSubTypeIDParam);
@@ -454,10 +451,10 @@ namespace Structure {
 			List<LanguageDependentInformation> resultTable = new List<LanguageDependentInformation>();
 
 			OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter> parameters = new OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter>();
-			OleDatabaseCommandParameter nodeTypeParam = new OleDatabaseCommandParameter("NodeTypeID", OleDbType.Integer, (int)DBNodeEnum.DesignCategory);
+			OleDatabaseCommandParameter nodeTypeParam = new OleDatabaseCommandParameter("NodeTypeID", OleDbType.Integer, (int)NodeTypes.DesignCriterion);
 			OleDatabaseCommandParameter nodeSubTypeParam = new OleDatabaseCommandParameter("NodeSubTypeID", OleDbType.Integer, (int)designCriterionID);
-			OleDatabaseCommandParameter infoTypeParam = new OleDatabaseCommandParameter("InformationTypeID", OleDbType.Integer, (int)DBInformationEnum.DXNumber);
-			OleDatabaseCommandParameter LDITypeParam = new OleDatabaseCommandParameter("LDITypeID", OleDbType.Integer, (int)DBLanguageDependentInfoEnum.DesignCategory);
+			OleDatabaseCommandParameter infoTypeParam = new OleDatabaseCommandParameter("InformationTypeID", OleDbType.Integer, (int)InfoTypes.RalnerenId);
+			OleDatabaseCommandParameter LDITypeParam = new OleDatabaseCommandParameter("LDITypeID", OleDbType.Integer, (int)LanguageDependentInfoTypes.Name);
 			OleDatabaseCommandParameter langParam = new OleDatabaseCommandParameter("LangID", OleDbType.Integer, (int)langID);
 			parameters.Add(nodeTypeParam);
 			parameters.Add(nodeSubTypeParam);
@@ -481,7 +478,7 @@ namespace Structure {
 				lang.ID = id1;
 				lang.Content = c;
 				lang.LangID = langID;
-				lang.InformationTypeID = (int)DBInformationEnum.DXNumber;
+				lang.InformationTypeID = (int)InfoTypes.RalnerenId;
 				lang.DialDefined = 1;
 				lang.Tag = tagArray;
 				
@@ -521,9 +518,9 @@ namespace Structure {
 			
 			OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter> parameters = new OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter>();
 			OleDatabaseCommandParameter langParam = new OleDatabaseCommandParameter("LangID", OleDbType.Integer, langID);
-			OleDatabaseCommandParameter LangDepInfoType = new OleDatabaseCommandParameter("LangDepInfoType", OleDbType.Integer, (int)DBLanguageDependentInfoEnum.ArticleName);
-			OleDatabaseCommandParameter tableName = new OleDatabaseCommandParameter("TableName", OleDbType.Integer, (int)ERPTableNameEnum.Article);
-			OleDatabaseCommandParameter nodeType = new OleDatabaseCommandParameter("NodeType", OleDbType.Integer, (int)DBNodeEnum.Article);
+			OleDatabaseCommandParameter LangDepInfoType = new OleDatabaseCommandParameter("LangDepInfoType", OleDbType.Integer, (int)LanguageDependentInfoTypes.Name);
+			OleDatabaseCommandParameter tableName = new OleDatabaseCommandParameter("TableName", OleDbType.Integer, (int)TableNames.Article);
+			OleDatabaseCommandParameter nodeType = new OleDatabaseCommandParameter("NodeType", OleDbType.Integer, (int)NodeTypes.Article);
 			parameters.Add(langParam);
 			parameters.Add(LangDepInfoType);
 			parameters.Add(tableName);

@@ -5,8 +5,6 @@ using System.Data.OleDb;
 using System.Data;
 using Dial.Ralneren.UnifiedLuminaireData;
 using Dial.Photometry;
-using PdsDialMapping;
-using Dial.Ralneren.M3DToolBox;
 using Structure;
 using System.IO;
 using Dial.Security.Cryptography;

@@ -439,7 +439,7 @@ FROM Information INNER JOIN InformationLink ON Information.ID = InformationLink.
 GROUP BY Information.ID, Information.DialDefined, Information.InformationTypeID
 HAVING (((Information.DialDefined)=1) AND ((Information.InformationTypeID)=[InfoTypeID:]));";
                 OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter> parameterList = new OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter>();
-                OleDatabaseCommandParameter demoTypeID = new OleDatabaseCommandParameter("InfoTypeID", OleDbType.Integer, (int)InformationType.GUID);
+                OleDatabaseCommandParameter demoTypeID = new OleDatabaseCommandParameter("InfoTypeID", OleDbType.Integer, (int)InfoTypes.UpdateGuid);
                 parameterList.Add(demoTypeID);
                 DataTable db = ExecuteDBQuery(command, parameterList, transaction);
                 List<int> infoIDs = new List<int>();
@@ -476,7 +476,7 @@ WHERE (((Information.ID)=[ID:]));";
                         Information i = new Information();
                         i.ID = GetNextFreeID("Information", transaction);
                         i.DialDefined = 1;
-                        i.InformationTypeID = (int)InformationType.GUID;
+                        i.InformationTypeID = (int)InfoTypes.UpdateGuid;
                         i.Content = System.Guid.NewGuid().ToString();
                         if (SaveInformation(i, transaction))
                         {

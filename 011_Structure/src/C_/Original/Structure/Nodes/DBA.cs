@@ -4,8 +4,6 @@ using System.Data.OleDb;
 using System.Collections.Generic;
 
 using Dial.Data.OleDatabases;
-using Dial.Ralneren.M3DToolBox;
-using Dial.Graphics.Bitmaps;
 
 namespace Structure
 {
@@ -400,8 +398,8 @@ namespace Structure
 
             // which nodes are flagged as DELETED
             OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter> deletionQryParamCollection = new OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter>();
-            OleDatabaseCommandParameter infoTypeParam = new OleDatabaseCommandParameter("InfoType", System.Data.OleDb.OleDbType.Integer, (int)InformationTypeIDEnum.Name);
-            OleDatabaseCommandParameter statusDeletedIParam = new OleDatabaseCommandParameter("StatusDeleted", System.Data.OleDb.OleDbType.VarWChar, Convert.ToString((int)NodeStatusEnum.Deleted));
+            OleDatabaseCommandParameter infoTypeParam = new OleDatabaseCommandParameter("InfoType", System.Data.OleDb.OleDbType.Integer, (int)InfoTypes.Status);
+            OleDatabaseCommandParameter statusDeletedIParam = new OleDatabaseCommandParameter("StatusDeleted", System.Data.OleDb.OleDbType.VarWChar, Convert.ToString((int)StatusInfo.Deleted));
 
             deletionQryParamCollection.Add(infoTypeParam);
             deletionQryParamCollection.Add(statusDeletedIParam);
@@ -465,10 +463,10 @@ namespace Structure
         public DataTable GetModuleList(int langID, bool transaction)
         {
             OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter> qryParamCollection = new OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter>();
-            OleDatabaseCommandParameter nodeTypeIDParam = new OleDatabaseCommandParameter("NodeTypeID", System.Data.OleDb.OleDbType.Integer, (int)NodeTypesEnum.Modul);
-            OleDatabaseCommandParameter nodeSubTypeIDParam = new OleDatabaseCommandParameter("NodeSubTypeID", System.Data.OleDb.OleDbType.Integer, (int)NodeSubTypesEnum.Modul);
+            OleDatabaseCommandParameter nodeTypeIDParam = new OleDatabaseCommandParameter("NodeTypeID", System.Data.OleDb.OleDbType.Integer, (int)NodeTypes.Module);
+            OleDatabaseCommandParameter nodeSubTypeIDParam = new OleDatabaseCommandParameter("NodeSubTypeID", System.Data.OleDb.OleDbType.Integer, (int)NodeSubTypes.none);
             OleDatabaseCommandParameter langIDParam = new OleDatabaseCommandParameter("LangID", System.Data.OleDb.OleDbType.Integer, langID);
-            OleDatabaseCommandParameter ldiTypeParam = new OleDatabaseCommandParameter("LDIType", System.Data.OleDb.OleDbType.Integer, (int)LanguageDependentInfomationTypeIDEnum.Name);
+            OleDatabaseCommandParameter ldiTypeParam = new OleDatabaseCommandParameter("LDIType", System.Data.OleDb.OleDbType.Integer, (int)LanguageDependentInfoTypes.Name);
 
             qryParamCollection.Add(nodeTypeIDParam);
             qryParamCollection.Add(nodeSubTypeIDParam);
@@ -537,8 +535,8 @@ namespace Structure
 
             // which nodes are flagged as DELETED
             OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter> deletionQryParamCollection = new OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter>();
-            OleDatabaseCommandParameter infoTypeParam = new OleDatabaseCommandParameter("InfoType", System.Data.OleDb.OleDbType.Integer, (int)InformationTypeIDEnum.Name);
-            OleDatabaseCommandParameter statusDeletedIParam = new OleDatabaseCommandParameter("StatusDeleted", System.Data.OleDb.OleDbType.VarWChar, Convert.ToString((int)NodeStatusEnum.Deleted));
+            OleDatabaseCommandParameter infoTypeParam = new OleDatabaseCommandParameter("InfoType", System.Data.OleDb.OleDbType.Integer, (int)InfoTypes.Status);
+            OleDatabaseCommandParameter statusDeletedIParam = new OleDatabaseCommandParameter("StatusDeleted", System.Data.OleDb.OleDbType.VarWChar, Convert.ToString((int)StatusInfo.Deleted));
 
             deletionQryParamCollection.Add(infoTypeParam);
             deletionQryParamCollection.Add(statusDeletedIParam);

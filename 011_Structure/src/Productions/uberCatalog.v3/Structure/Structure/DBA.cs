@@ -7,9 +7,6 @@ using System.IO;
 
 using Dial.Data.OleDatabases;
 using Dial.Ralneren.LuminaireDataTools;
-using Dial.Ralneren.Generic;
-using Dial.Ralneren.ProductCatalogueTree;
-using Dial.Ralneren.UnifiedLuminaireData.LdcCompiler;
 
 namespace Structure
 {
@@ -223,7 +220,7 @@ namespace Structure
             OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter> param =
                 new OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter>();
             OleDatabaseCommandParameter p1 = new OleDatabaseCommandParameter("NodeTypeID", System.Data.OleDb.OleDbType.Integer, (int)NodeTypes.Article);
-            OleDatabaseCommandParameter p2 = new OleDatabaseCommandParameter("LangDepInfoTypeID", System.Data.OleDb.OleDbType.Integer, (int)LanguageDependentInfoTypes.LuminaireName);
+            OleDatabaseCommandParameter p2 = new OleDatabaseCommandParameter("LangDepInfoTypeID", System.Data.OleDb.OleDbType.Integer, (int)LanguageDependentInfoTypes.Name);
             OleDatabaseCommandParameter p4 = new OleDatabaseCommandParameter("LangDepInfoTypeIDNum", System.Data.OleDb.OleDbType.Integer, (int)LanguageDependentInfoTypes.Number);
             param.Add(p1);
             param.Add(p2);
@@ -255,7 +252,7 @@ namespace Structure
             OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter> param =
                 new OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter>();
             OleDatabaseCommandParameter p1 = new OleDatabaseCommandParameter("NodeTypeID", System.Data.OleDb.OleDbType.Integer, (int)NodeTypes.Article);
-            OleDatabaseCommandParameter p2 = new OleDatabaseCommandParameter("LangDepInfoTypeID", System.Data.OleDb.OleDbType.Integer, (int)LanguageDependentInfoTypes.LuminaireName);
+            OleDatabaseCommandParameter p2 = new OleDatabaseCommandParameter("LangDepInfoTypeID", System.Data.OleDb.OleDbType.Integer, (int)LanguageDependentInfoTypes.Name);
             OleDatabaseCommandParameter p4 = new OleDatabaseCommandParameter("LangDepInfoTypeIDNum", System.Data.OleDb.OleDbType.Integer, (int)LanguageDependentInfoTypes.Number);
             param.Add(p1);
             param.Add(p2);
@@ -301,7 +298,7 @@ namespace Structure
             OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter> param =
                 new OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter>();
             OleDatabaseCommandParameter p1 = new OleDatabaseCommandParameter("NodeTypeID", System.Data.OleDb.OleDbType.Integer, (int)NodeTypes.Article);
-            OleDatabaseCommandParameter p2 = new OleDatabaseCommandParameter("LangDepInfoTypeID", System.Data.OleDb.OleDbType.Integer, (int)LanguageDependentInfoTypes.LuminaireName);
+            OleDatabaseCommandParameter p2 = new OleDatabaseCommandParameter("LangDepInfoTypeID", System.Data.OleDb.OleDbType.Integer, (int)LanguageDependentInfoTypes.Name);
             OleDatabaseCommandParameter p4 = new OleDatabaseCommandParameter("LangDepInfoTypeIDNum", System.Data.OleDb.OleDbType.Integer, (int)LanguageDependentInfoTypes.Number);
             param.Add(p1);
             param.Add(p2);
@@ -347,7 +344,7 @@ namespace Structure
             OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter> param =
                 new OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter>();
             OleDatabaseCommandParameter p1 = new OleDatabaseCommandParameter("NodeTypeID", System.Data.OleDb.OleDbType.Integer, (int)NodeTypes.Article);
-            OleDatabaseCommandParameter p2 = new OleDatabaseCommandParameter("LangDepInfoTypeID", System.Data.OleDb.OleDbType.Integer, (int)LanguageDependentInfoTypes.LuminaireName);
+            OleDatabaseCommandParameter p2 = new OleDatabaseCommandParameter("LangDepInfoTypeID", System.Data.OleDb.OleDbType.Integer, (int)LanguageDependentInfoTypes.Name);
             OleDatabaseCommandParameter p4 = new OleDatabaseCommandParameter("LangDepInfoTypeIDNum", System.Data.OleDb.OleDbType.Integer, (int)LanguageDependentInfoTypes.Number);
             param.Add(p1);
             param.Add(p2);
@@ -393,7 +390,7 @@ namespace Structure
             OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter> param =
                 new OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter>();
             OleDatabaseCommandParameter p1 = new OleDatabaseCommandParameter("NodeTypeID", System.Data.OleDb.OleDbType.Integer, (int)NodeTypes.Article);
-            OleDatabaseCommandParameter p2 = new OleDatabaseCommandParameter("LangDepInfoTypeID", System.Data.OleDb.OleDbType.Integer, (int)LanguageDependentInfoTypes.LuminaireName);
+            OleDatabaseCommandParameter p2 = new OleDatabaseCommandParameter("LangDepInfoTypeID", System.Data.OleDb.OleDbType.Integer, (int)LanguageDependentInfoTypes.Name);
             OleDatabaseCommandParameter p4 = new OleDatabaseCommandParameter("LangDepInfoTypeIDNum", System.Data.OleDb.OleDbType.Integer, (int)LanguageDependentInfoTypes.Number);
             param.Add(p1);
             param.Add(p2);
@@ -425,7 +422,7 @@ namespace Structure
         public void RepairAndCompactDatabase()
         {
             //check whether the database exists
-            if (File.Exists(DBPath))
+            if (System.IO.File.Exists(DBPath))
             {
                 JRO.JetEngine jetEng = new JRO.JetEngineClass();
                 string sourceDBPath = DBPath;
@@ -434,10 +431,10 @@ namespace Structure
                 jetEng.CompactDatabase("Data Source=" + sourceDBPath,
                     "Data Source=" + backUpDBPath + ".BAK");
 
-                if (File.Exists(backUpDBPath + ".BAK"))
+                if (System.IO.File.Exists(backUpDBPath + ".BAK"))
                 {
-                    File.Delete(sourceDBPath);
-                    File.Move(backUpDBPath + ".BAK", sourceDBPath);
+                    System.IO.File.Delete(sourceDBPath);
+                    System.IO.File.Move(backUpDBPath + ".BAK", sourceDBPath);
                 }
             }
         }

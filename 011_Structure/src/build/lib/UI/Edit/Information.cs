@@ -35,5 +35,6 @@ namespace Structure
 		StandardLampID = 28,		// legacy property from version 55.6
 		InternalMarkLI = 29,
 		LeoID = 30,		// leo id from Lampinfo or Norm-Part-No from LWF -> for external partners
+		ILIC = 31,		// volume of a luminaire case, read with the case and taken out of its infos
 	}
 }

@@ -3,12 +3,9 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.OleDb;
 using Dial.Data;
-using Dial.GraphicsService;
 using Dial.Ralneren.LuminaireDataTools;
 using Dial.Data.OleDatabases;
-using Dial.Ralneren.M3DToolBox;
 using Dial.Ralneren.UnifiedLuminaireData;
-using Dial.Ralneren.UnifiedLuminaireData.Internals;
 
 namespace Structure
 {
@@ -185,7 +182,7 @@ namespace Structure
             if (hierarchy.ID == -1)
             {
                 //store information
-                hierarchy.ID = CreateNewNode((int)NodeType.Hierarchy, 0, string.Empty, transaction);
+                hierarchy.ID = CreateNewNode((int)NodeTypes.Hierarchy, 0, string.Empty, transaction);
                 SaveInformationList(hierarchy, transaction);
                 SaveLangDepInfoList(hierarchy, transaction);
                 SaveFileList(hierarchy.ID, hierarchy.Files, transaction);
@@ -227,7 +224,7 @@ namespace Structure
                     {
                         if (hi.ItemNode.ID == -1)
                         {
-							hi.ItemNode.ID = CreateNewNode((int)NodeType.HierarchyNode, 0, string.Empty, transaction);
+							hi.ItemNode.ID = CreateNewNode((int)NodeTypes.HierarchyItemInfo, 0, string.Empty, transaction);
                             SaveInformationList(hi.ItemNode, transaction);
                             SaveLangDepInfoList(hi.ItemNode, transaction);
                             SaveFileList(hi.ItemNode.ID, hi.ItemNode.Files, transaction);
@@ -244,7 +241,7 @@ namespace Structure
                         }
                     }
 
-                    if (AssertNodeInDB(hi.GroupID, (int)NodeType.LanguageDependentInfoGroup, -1, false, transaction) != NodeResult.Success)
+                    if (AssertNodeInDB(hi.GroupID, (int)NodeTypes.Group, -1, false, transaction) != NodeResult.Success)
                     {
                         throw new ArgumentException("The group node is missing in the database");
                     }
@@ -301,7 +298,7 @@ namespace Structure
                 {
                     if (item.ItemNode.ID == -1)
                     {
-                        item.ItemNode.ID = CreateNewNode((int)NodeType.HierarchyNode, 0, string.Empty, transaction);
+                        item.ItemNode.ID = CreateNewNode((int)NodeTypes.HierarchyItemInfo, 0, string.Empty, transaction);
                         SaveInformationList(item.ItemNode, transaction);
                         SaveLangDepInfoList(item.ItemNode, transaction);
                         SaveFileList(item.ItemNode.ID, item.ItemNode.Files, transaction);
@@ -321,7 +318,7 @@ namespace Structure
                     
                 }
 
-                if (AssertNodeInDB(item.GroupID, (int)NodeType.LanguageDependentInfoGroup, -1, false, transaction) != NodeResult.Success)
+                if (AssertNodeInDB(item.GroupID, (int)NodeTypes.Group, -1, false, transaction) != NodeResult.Success)
                 {
                     throw new ArgumentException("The group node is missing in the database");
                 }
@@ -372,9 +369,9 @@ namespace Structure
         public Hierarchy GetHierarchyByLangID(int langID, bool transaction)
         {
             OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter> oleDbCmdParamColl = new OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter>();
-            OleDatabaseCommandParameter param1 = new OleDatabaseCommandParameter("InfoTypeID", OleDbType.Integer, (int)InformationType.coefficient);
+            OleDatabaseCommandParameter param1 = new OleDatabaseCommandParameter("InfoTypeID", OleDbType.Integer, (int)InfoTypes.LanguageId);
             OleDatabaseCommandParameter param2 = new OleDatabaseCommandParameter("LangID", OleDbType.Integer, langID);
-            OleDatabaseCommandParameter param3 = new OleDatabaseCommandParameter("NodeTypeID", OleDbType.Integer, (int)NodeType.Hierarchy);
+            OleDatabaseCommandParameter param3 = new OleDatabaseCommandParameter("NodeTypeID", OleDbType.Integer, (int)NodeTypes.Hierarchy);
             oleDbCmdParamColl.Add(param1);
             oleDbCmdParamColl.Add(param2);
             oleDbCmdParamColl.Add(param3);
@@ -648,10 +645,10 @@ namespace Structure
         public List<LanguageDependentInformation> GetLampTypeList(int langID, bool transaction)
         {
             OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter> oleDbCmdParamColl = new OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter>();
-            OleDatabaseCommandParameter param1 = new OleDatabaseCommandParameter("NodeTypeID", OleDbType.Integer, (int)NodeType.LampNode);
-            OleDatabaseCommandParameter param2 = new OleDatabaseCommandParameter("NodeSubTypeID", OleDbType.Integer, (int)NodeSubType.LampTypeNode);
+            OleDatabaseCommandParameter param1 = new OleDatabaseCommandParameter("NodeTypeID", OleDbType.Integer, (int)NodeTypes.DesignCriterion);
+            OleDatabaseCommandParameter param2 = new OleDatabaseCommandParameter("NodeSubTypeID", OleDbType.Integer, (int)NodeSubTypes.DCLampType);
             OleDatabaseCommandParameter param3 = new OleDatabaseCommandParameter("LangID", OleDbType.Integer, langID);
-            OleDatabaseCommandParameter param4 = new OleDatabaseCommandParameter("LDITypeID", OleDbType.Integer, (int)InformationType.Description);
+            OleDatabaseCommandParameter param4 = new OleDatabaseCommandParameter("LDITypeID", OleDbType.Integer, (int)LanguageDependentInfoTypes.Description);
             oleDbCmdParamColl.Add(param1);
             oleDbCmdParamColl.Add(param2);
             oleDbCmdParamColl.Add(param3);
