@@ -12,6 +12,10 @@ namespace Dial.Ralneren
 		{
 			public static readonly ImageOLEConverter Instance = new ImageOLEConverter();
 
+			private ImageOLEConverter() : base("00000000-0000-0000-0000-000000000000")
+			{
+			}
+
 			public Image GetPictureFromIPicture(IPicture picture)
 			{
 				return  AxHost.GetPictureFromIPicture(picture);
