@@ -5,7 +5,6 @@ using System.Data.OleDb;
 using Dial.Data.OleDatabases;
 using System.Windows.Forms;
 using System.IO;
-using DBStructureComparer;
 
 namespace Structure
 {
