@@ -3,6 +3,7 @@ using System.Text;
 using System.IO;
 using System.Globalization;
 using Structure;
+using File = System.IO.File;
 
 namespace PhotometryExport
 {

@@ -121,7 +121,7 @@ namespace PhotometryExport
             try
             {
                 // Grab Datatable with Specific Database Structure
-                string dbver = this._databaseAccess.GetDatabaseStatus("DBStructure");
+                string dbver = this._databaseAccess.GetDatabaseStatus("DBStructure", false);
                 Version databaseVersion = new Version(dbver);
                 Version requiredVersion = new Version(DBA.MinRequiredDBStructure);
                 result = databaseVersion.CompareTo(requiredVersion) >= 0;
@@ -278,7 +278,7 @@ namespace PhotometryExport
                 this._databaseAccess.OpenDBConnection();
             }
 
-            LanguageDependentInformation languageDependentInformation = this._databaseAccess.GetLanguageDependentInformation(descId);
+            LanguageDependentInformation languageDependentInformation = this._databaseAccess.GetLanguageDependentInformation(descId, langId, false);
             if (languageDependentInformation == null)
             {
                 return string.Empty;
