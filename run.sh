@@ -2,6 +2,7 @@
 # The project's commands:
 #   ./run.sh test                 build everything, run all tests under Xvfb, print "N passed, N failed"
 #   ./run.sh plugin               start the PlugIn (starts the Ralneren host stand-in first when it isn't running)
+#   ./run.sh example CATALOGUE OUTDIR   export the catalogue's photometries (LDT, IES) into OUTDIR, show an article's additional infos
 set -uo pipefail
 cd "$(dirname "$0")"
 
@@ -33,7 +34,15 @@ case "${1:-}" in
         pgrep -x Ralneren >/dev/null || (stubs/Ralneren/Host/bin/Ralneren &)
         exec mono 007_PlugIn/bin/Debug/net48/PlugIn.exe
         ;;
+    example)
+        [ $# -eq 3 ] || { sed -n '2,6p' "$0"; exit 2; }
+        # the paths are the caller's: taken from the folder run.sh was started in
+        catalogue=$(cd "$OLDPWD" && realpath -m -- "$2")
+        outdir=$(cd "$OLDPWD" && realpath -m -- "$3")
+        build
+        exec mono examples/bin/Debug/net48/Example.exe "$catalogue" "$outdir"
+        ;;
     *)
-        sed -n '2,5p' "$0"; exit 2
+        sed -n '2,6p' "$0"; exit 2
         ;;
 esac
