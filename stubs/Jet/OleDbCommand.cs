@@ -15,6 +15,8 @@ namespace System.Data.OleDb
     {
         private static readonly Regex InsertTable = new Regex(@"^\s*INSERT\s+INTO\s+(\[[^\]]+\]|[^\s(]+)", RegexOptions.IgnoreCase);
         private static readonly Regex PlainName = new Regex(@"^[A-Za-z_][A-Za-z0-9_]*$");
+        // SQLite names a column of a bracketed join whose name that join holds twice "Name:1"; Jet names it Name.
+        private static readonly Regex JoinedNameSuffix = new Regex(@":\d+$");
 
         private string m_CommandText;
         private OleDbConnection m_Connection;
@@ -123,7 +125,7 @@ namespace System.Data.OleDb
                         for (int i = 0; i < count; i++)
                         {
                             // Jet names a computed column without a name Expr1000, Expr1001... by its position.
-                            string name = reader.GetName(i);
+                            string name = JoinedNameSuffix.Replace(reader.GetName(i), "");
                             if (types[i] == null && !PlainName.IsMatch(name))
                             {
                                 name = "Expr" + (1000 + i);

@@ -38,7 +38,7 @@ namespace Structure
 					string cmdText = "INSERT INTO Node (ID, NodeTypeID, NodeSubTypeID) VALUES ([LampID:], [NodeTypeID:], [NodeSubTypeID:])";
 					OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter> parameters = new OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter>();
 					OleDatabaseCommandParameter parameter = new OleDatabaseCommandParameter("LampID", OleDbType.Integer, lamp.ID);
-					OleDatabaseCommandParameter parameter2 = new OleDatabaseCommandParameter("NodeTypeID", OleDbType.Integer, (int)NodeTypes.Lamp);
+					OleDatabaseCommandParameter parameter2 = new OleDatabaseCommandParameter("NodeTypeID", OleDbType.Integer, (int)NodeTypes.Geometry);
 					OleDatabaseCommandParameter parameter3 = new OleDatabaseCommandParameter("NodeSubTypeID", OleDbType.Integer, (int)NodeSubTypes.Lamp);
 					parameters.Add(parameter);
 					parameters.Add(parameter2);
@@ -192,7 +192,7 @@ namespace Structure
 				this.BeginTransaction();
 				try
 				{
-					NodeResult lampExists = AssertNodeInDB(lamp.ID, (int)NodeTypes.Lamp, (int)NodeSubTypes.Lamp, true, true);
+					NodeResult lampExists = AssertNodeInDB(lamp.ID, (int)NodeTypes.Geometry, (int)NodeSubTypes.Lamp, true, true);
 					if (lampExists == NodeResult.NodeMarkedDeleted)
 					{
 						if (!this.UndeleteLamp(lamp.ID, true))
@@ -205,7 +205,7 @@ namespace Structure
 						string cmdText = "INSERT INTO Node (ID, NodeTypeID, NodeSubTypeID) VALUES ([LampID:], [NodeTypeID:], [NodeSubTypeID:])";
 						OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter> parameters = new OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter>();
 						OleDatabaseCommandParameter parameter = new OleDatabaseCommandParameter("LampID", OleDbType.Integer, lamp.ID);
-						OleDatabaseCommandParameter parameter2 = new OleDatabaseCommandParameter("NodeTypeID", OleDbType.Integer, (int)NodeTypes.Lamp);
+						OleDatabaseCommandParameter parameter2 = new OleDatabaseCommandParameter("NodeTypeID", OleDbType.Integer, (int)NodeTypes.Geometry);
 						OleDatabaseCommandParameter parameter3 = new OleDatabaseCommandParameter("NodeSubTypeID", OleDbType.Integer, (int)NodeSubTypes.Lamp);
 						parameters.Add(parameter);
 						parameters.Add(parameter2);
