@@ -1,7 +1,8 @@
-// Stand-in for the Jet and Replication Objects COM library (JRO): its JetEngine compacts a Jet database
-// into a new file. The catalogue runs on the SQLite-backed Jet stand-in here, so compacting is a copy of the file.
+// Stand-in for the Jet and Replication Objects COM library (JRO): its JetEngine compacts a Jet database into a new
+// file. The Jet stand-in's database is an SQLite file, so compacting writes it anew with SQLite's VACUUM INTO.
 using System;
 using System.IO;
+using Mono.Data.Sqlite;
 
 namespace JRO
 {
@@ -13,7 +14,7 @@ namespace JRO
     public class JetEngineClass : JetEngine
     {
         /// <summary>
-        /// Writes the database named by the source connection string into the (new) file named by the
+        /// Writes the database named by the source connection string compacted into the (new) file named by the
         /// destination connection string; like Jet, refuses a missing source or an existing destination.
         /// </summary>
         public void CompactDatabase(string SourceConnection, string Destconnection)
@@ -24,7 +25,19 @@ namespace JRO
                 throw new FileNotFoundException("Could not find file '" + source + "'.", source);
             if (File.Exists(destination))
                 throw new IOException("Database '" + destination + "' already exists.");
-            File.Copy(source, destination);
+
+            SqliteConnectionStringBuilder builder = new SqliteConnectionStringBuilder();
+            builder.DataSource = source;
+            builder.FailIfMissing = true;
+            using (SqliteConnection connection = new SqliteConnection(builder.ToString()))
+            {
+                connection.Open();
+                using (SqliteCommand command = new SqliteCommand("VACUUM INTO @destination", connection))
+                {
+                    command.Parameters.AddWithValue("@destination", Path.GetFullPath(destination));
+                    command.ExecuteNonQuery();
+                }
+            }
         }
 
         private static string DataSource(string connection)
