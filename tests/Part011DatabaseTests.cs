@@ -132,5 +132,250 @@ namespace Tests
         }
 
         #endregion
+
+        #region Groups, hierarchies, files, manufacturer information
+
+        [Fact]
+        public void GroupsAndHierarchiesAreSavedAndReadBack()
+        {
+            int family = TestCatalogue.AddGroup(m_Dba, "Downlights");
+            int room = TestCatalogue.AddGroup(m_Dba, "Office");
+            Article first = TestCatalogue.AddArticle(m_Dba, "Downlight", "DL-100", family);
+            Article second = TestCatalogue.AddArticle(m_Dba, "Spot", "SP-200", family);
+
+            Group group = m_Dba.GetGroupUsingFileCache(family, TestCatalogue.German, false);
+            Assert.Equal("Downlights (de)", group.GetName(TestCatalogue.German));
+            Assert.Equal("Downlights", group.GetName(0));
+            List<int> members = m_Dba.GetLuminaireIDsByGroupNode(family, false);
+            members.Sort();
+            Assert.Equal(new[] { first.ID, second.ID }, members);
+            List<string> names = m_Dba.GetGroupListUsingFileCache((int)NodeSubTypes.Group1, 0, false).ConvertAll(g => g.GetName(0));
+            names.Sort();
+            Assert.Equal(new[] { "Downlights", "Office" }, names);
+
+            // a room with the family below it, for the German catalogue
+            Hierarchy hierarchy = new Hierarchy();
+            hierarchy.LanguageID = TestCatalogue.German;
+            HierarchyItem top = new HierarchyItem { ItemID = -1, GroupID = room, SortNo = 1, ItemNode = new HierarchyItemNode() };
+            top.ItemNode.LangDepInfos.Add(new LanguageDependentInformation { ID = -1, DialDefined = 1, LangID = 0, Content = "Ground floor" });
+            top.HierarchyChildItems.Add(new HierarchyItem { ItemID = -1, GroupID = family, Level = 1, SortNo = 1, ParentItem = top });
+            hierarchy.HierarchyTopLevelItems.Add(top);
+            int hierarchyID = m_Dba.SaveHierarchy(hierarchy, false);
+
+            Hierarchy read = m_Dba.GetHierarchyByLangID(TestCatalogue.German, false);
+            Assert.Equal(hierarchyID, read.ID);
+            HierarchyItem readTop = Assert.Single(read.HierarchyTopLevelItems);
+            Assert.Equal(room, readTop.GroupID);
+            Assert.Equal("Ground floor", Assert.Single(readTop.ItemNode.LangDepInfos).Content);
+            HierarchyItem readChild = Assert.Single(readTop.HierarchyChildItems);
+            Assert.Equal(family, readChild.GroupID);
+            Assert.Equal(1, readChild.Level);
+            List<int> used = m_Dba.GetGroupsUsedInHierarchies(false);
+            used.Sort();
+            Assert.Equal(new[] { family, room }, used);
+            Assert.Null(m_Dba.GetHierarchyByLangID(0, false));
+
+            // a hierarchy item names a group node, not an article
+            Hierarchy wrong = new Hierarchy();
+            wrong.HierarchyTopLevelItems.Add(new HierarchyItem { ItemID = -1, GroupID = first.ID });
+            Assert.Throws<ArgumentException>(() => m_Dba.SaveHierarchy(wrong, false));
+        }
+
+        [Fact]
+        public void FilesAreSavedListedAndReadThroughTheFileCache()
+        {
+            byte[] red = TestCatalogue.Png(Color.Red);
+            Structure.File picture = TestCatalogue.MakeFile(red, "red.png", NodeSubTypes.PictureGroup, FileCategories.Picture);
+            Structure.File copy = TestCatalogue.MakeFile(red, "another red.png", NodeSubTypes.PictureGroup, FileCategories.Picture);
+            Structure.File sheet = TestCatalogue.MakeFile(new byte[] { 37, 80, 68, 70 }, "sheet.pdf", NodeSubTypes.none, FileCategories.PDF);
+            int pictureNode = m_Dba.SaveFile(picture, false);
+            m_Dba.SaveFile(copy, false);
+            m_Dba.SaveFile(sheet, false);
+
+            // one content, two names
+            Assert.Equal(picture.FileContentID, copy.FileContentID);
+            Assert.Equal(2, m_Dba.GetNoEntries("FileContent", false));
+            List<Item> pictures = m_Dba.GetFileItemList(FileCategories.Picture, false);
+            Assert.Equal(new[] { "another red.png", "red.png" }, pictures.ConvertAll(item => item.Value));
+            Assert.Equal(picture.FileNameID, pictures[1].Key);
+            Assert.Equal(picture.FileContentID, pictures[1].Tag);
+            Assert.Equal("sheet.pdf", Assert.Single(m_Dba.GetFileItemList(FileCategories.PDF, false)).Value);
+
+            EmptyFileCache();
+            Structure.File read = m_Dba.GetFile(pictureNode, true, false);
+            Assert.Equal("red.png", read.FileName);
+            Assert.Equal(red, read.BinaryContent);
+            Assert.Equal(picture.Checksum, read.Checksum);
+            Assert.Equal((int)NodeSubTypes.PictureGroup, read.NodeSubType);
+            Assert.Equal(red, m_Dba.GetFileContentUsingFileCache(picture.FileContentID, false));
+            using (Image image = m_Dba.GetPicture(picture.FileContentID, false))
+            {
+                Assert.Equal(new Size(4, 3), image.Size);
+            }
+        }
+
+        [Fact]
+        public void ManufacturerInformationIsSavedAndRead()
+        {
+            ManufacturerInfo info = new ManufacturerInfo();
+            info.SetName(0, "ACME Lighting");
+            info.SetAdress(0, "Main Street 1");
+            info.SetLogo(0, TestCatalogue.MakeFile(TestCatalogue.Png(Color.Gold), "logo.png", NodeSubTypes.PictureManufacturerLogo, FileCategories.Picture));
+            int id = m_Dba.SaveManufacturerInformation(info, false);
+
+            ManufacturerInfo read = Assert.Single(m_Dba.GetManufacturerInfoList(false));
+            Assert.Equal(id, read.ID);
+            Assert.Equal("ACME Lighting", read.GetName(0));
+            Assert.Equal("Main Street 1", read.GetAdress(0));
+            Assert.Equal(TestCatalogue.Png(Color.Gold), read.GetLogo(0).BinaryContent);
+
+            // saved again with another name: the same information node
+            read.SetName(0, "ACME");
+            Assert.Equal(id, m_Dba.SaveManufacturerInformation(read, false));
+            ManufacturerInfo again = Assert.Single(m_Dba.GetManufacturerInfoList(false));
+            Assert.Equal("ACME", again.GetName(0));
+            Assert.Equal("Main Street 1", again.GetAdress(0));
+            Assert.Equal("logo.png", again.GetLogo(0).FileName);
+        }
+
+        #endregion
+
+        #region Deleting and cleaning up
+
+        [Fact]
+        public void DeletingALampAModuleAFilterAGroupAndAFileRemovesTheirLinks()
+        {
+            Article article = TestCatalogue.AddArticle(m_Dba, "Downlight", "DL-100");
+            int lampID = Assert.Single(article.GetLamps()).ID;
+            int groupID = Assert.Single(article.Groups).ID;
+
+            Assert.True(m_Dba.IsLampUsed(lampID, false));
+            Assert.True(m_Dba.DeleteLamp(lampID, true));
+            Assert.True(m_Dba.IsNodeMarkedDeleted(lampID, false));
+            Assert.Empty(m_Dba.GetTopNodes(lampID, false));
+            Assert.Empty(m_Dba.GetLuminaireUsingFileCache(article.ID, 0).GetLamps());
+
+            Assert.True(m_Dba.DeleteGroup(groupID, true));
+            Assert.Null(m_Dba.GetGroup(groupID, 0, false));
+            Assert.Empty(m_Dba.GetLuminaireUsingFileCache(article.ID, 0).Groups);
+
+            Module module = new Module();
+            module.SetName(0, "Twin module");
+            int moduleID = m_Dba.SaveModule(module);
+            Assert.Equal("Twin module", m_Dba.GetModuleList(0, false).Rows[0]["Name"]);
+            m_Dba.DeleteModule(moduleID, false);
+            Assert.Equal(0, m_Dba.GetModuleList(0, false).Rows.Count);
+            Assert.Equal(-1, m_Dba.GetNodeTypeID(moduleID, false));
+
+            Filter filter = new Filter();
+            filter.NodeType = (int)NodeTypes.Geometry;
+            filter.NodeSubType = (int)NodeSubTypes.Filter;
+            filter.SetName(0, "Blue filter");
+            int filterID = m_Dba.SaveFilter(filter, false);
+            Assert.Equal("Blue filter", m_Dba.GetFilterList(0, false).Rows[0]["Name"]);
+            m_Dba.DeleteFilter(filterID, false);
+            Assert.Equal(0, m_Dba.GetFilterList(0, false).Rows.Count);
+
+            m_Dba.DeleteFile(article.Picture.FileNameID, true, false);
+            Assert.Null(m_Dba.GetLuminaireUsingFileCache(article.ID, 0).Picture);
+            Assert.DoesNotContain("DL-100.png", m_Dba.GetFileItemList(FileCategories.Picture, false).ConvertAll(item => item.Value));
+        }
+
+        [Fact]
+        public void CleanUpRemovesWhatAnUnlinkedArticleLeavesBehind()
+        {
+            Article article = TestCatalogue.AddArticle(m_Dba, "Downlight", "DL-100");
+            int lampID = Assert.Single(article.GetLamps()).ID;
+            Assert.True(m_Dba.CheckUnusedNodes(null, false).Result);
+            Assert.True(m_Dba.CheckInformationOrphans(false).Result);
+            Assert.True(m_Dba.CheckLangDepInfoOrphans(false).Result);
+            Assert.True(m_Dba.CheckLampMFOrphans(false).Result);
+            Assert.True(m_Dba.CheckGeoHeightLEOOrphans(false).Result);
+
+            // taken out of the catalogue: the article node is unused, the nodes below it follow when it goes
+            m_Dba.DeleteNodeLinks(article.ID, false);
+            CheckInfo unused = m_Dba.CheckUnusedNodes(null, false);
+            Assert.False(unused.Result);
+            Assert.Equal(new List<int> { article.ID }, unused.AdditionalInfo);
+            int nodes = m_Dba.GetNoNodes(false);
+            int removed = m_Dba.CleanUpDatabase(false);
+            Assert.Equal(nodes - removed, m_Dba.GetNoNodes(false));
+            Assert.True(m_Dba.CheckUnusedNodes(null, false).Result);
+            Assert.Equal(-1, m_Dba.GetNodeTypeID(article.ID, false));
+            Assert.Equal(0, m_Dba.GetNoEntries("Article", false));
+            // the lamp and the group stay: they are linked below node 3
+            Assert.Equal("Downlight lamp", m_Dba.GetLamp(lampID, 0, false).GetName(0));
+
+            // the texts, informations and C-plane heights of the removed nodes are left over
+            CheckInfo texts = m_Dba.CheckLangDepInfoOrphans(false);
+            Assert.False(texts.Result);
+            Assert.True(m_Dba.CheckGeoHeightLEOOrphans(false).AdditionalInfo is List<int>);
+            Assert.Single((List<int>)m_Dba.CheckGeoHeightLEOOrphans(false).AdditionalInfo);
+            m_Dba.CleanUpUnusedInfos(false);
+            Assert.True(m_Dba.CheckLangDepInfoOrphans(false).Result);
+            Assert.True(m_Dba.CheckInformationOrphans(false).Result);
+            Assert.True(m_Dba.CheckGeoHeightLEOOrphans(false).Result);
+            Assert.Equal("Downlight lamp", m_Dba.GetLamp(lampID, 0, false).GetName(0));
+
+            // the lamp removed the same way leaves its maintenance factor
+            m_Dba.DestroyLamp(lampID, false);
+            Assert.Single((List<int>)m_Dba.CheckLampMFOrphans(false).AdditionalInfo);
+        }
+
+        [Fact]
+        public void RepairAndCompactDatabaseLeavesAWorkingCatalogue()
+        {
+            Article article = TestCatalogue.AddArticle(m_Dba, "Downlight", "DL-100");
+            Structure.File big = TestCatalogue.MakeFile(new byte[200000], "big.m3d", NodeSubTypes.M3D, FileCategories.M3D);
+            m_Dba.SaveFile(big, false);
+            m_Dba.DeleteFile(big.FileNameID, true, false);
+            m_Dba.CloseDBConnection();
+            long size = new FileInfo(m_Path).Length;
+
+            m_Dba.RepairAndCompactDatabase();
+            Assert.True(new FileInfo(m_Path).Length < size);
+            Assert.False(System.IO.File.Exists(m_Path + ".BAK"));
+            m_Dba.OpenDBConnection();
+            EmptyFileCache();
+            Assert.Equal(TestCatalogue.Png(Color.SteelBlue), m_Dba.GetLuminaireUsingFileCache(article.ID, 0).Picture.BinaryContent);
+            // the picture and the two photometries
+            Assert.Equal(3, m_Dba.GetNoEntries("FileContent", false));
+        }
+
+        #endregion
+
+        #region Error paths
+
+        [Fact]
+        public void ReferencesThatAreNotFoundAreRefused()
+        {
+            int nodes = m_Dba.GetNoNodes(false);
+            LampGeometry lamp = new LampGeometry();
+            lamp.SetName(0, "Lamp of no type");
+            lamp.LampData = new LampDataObj();
+            lamp.LampTypeID = 999;
+            Assert.Equal(-1, m_Dba.SaveLamp(lamp, true));
+            DBAEventArgs failure = Assert.Single(m_Failures);
+            Assert.Equal(2, failure.MessageCode);
+            Assert.IsType<ReferenceNotFoundException>(failure.ThrownException);
+            Assert.Equal(-1, lamp.ID);
+            Assert.Equal(nodes, m_Dba.GetNoNodes(false));
+
+            // an existing lamp is updated, a node of another type is not taken for one
+            Article article = TestCatalogue.AddArticle(m_Dba, "Downlight", "DL-100");
+            lamp.ID = article.ID;
+            lamp.LampTypeID = -1;
+            Assert.Equal(-1, m_Dba.SaveLamp(lamp, false));
+            Assert.Equal("Lamp node check failed!", m_Failures[1].Message);
+            Assert.Equal(DBA.NodeResult.NodeTypeMismatch | DBA.NodeResult.NodeSubTypeMismatch,
+                m_Dba.AssertNodeInDB(article.ID, (int)NodeTypes.Geometry, (int)NodeSubTypes.Lamp, false, false));
+
+            // an article not saved yet cannot be updated
+            Exception update = Assert.Throws<Exception>(() => m_Dba.SaveSimpleLuminaire(new Article("DL-200"), false));
+            Assert.Equal("Update failed: Invalid node id -1", update.Message);
+            Assert.Throws<Exception>(() => m_Dba.CheckLinkInDB(article.ID, TableNames.Article, 1, TableNames.Node, false));
+        }
+
+        #endregion
     }
 }

@@ -125,7 +125,8 @@ namespace Tests
         }
 
         /// <summary>
-        /// Saves a new lamp (DBA.SaveLamp): names in both languages, lamp data and its LDT photometry file; gives its node id.
+        /// Saves a new lamp (DBA.SaveLamp): names in both languages, lamp data, a lamp maintenance factor and its LDT
+        /// photometry file; gives its node id.
         /// </summary>
         public static int AddLamp(DBA dba, string name, double flux)
         {
@@ -142,6 +143,7 @@ namespace Tests
             lamp.LampData.Manufacturer = "Lamp maker";
             lamp.LampData.ILCOS = "DSN";
             lamp.LampData.SocketType = "GU10";
+            lamp.LampMFs.Add(new LampMF(-1, 10000, 0.9, 0.95));
             lamp.PhotometryFile = MakeFile(Ldt(name, name), name + ".ldt", NodeSubTypes.Photometry, FileCategories.LDC);
             Translate(lamp);
             return dba.SaveLamp(lamp, true);
@@ -150,7 +152,8 @@ namespace Tests
         /// <summary>
         /// Saves a new article (DBA.SaveSimpleLuminaire) and gives it with its ids: names, numbers and descriptions in both
         /// languages, a picture, a mounting, linked to the group (a new group named after the article when groupID is -1),
-        /// a luminaire case, and a light emitting object with its LDT photometry, an equipment and a new lamp.
+        /// a luminaire case, and a light emitting object with its LDT photometry and C-plane heights, an equipment and a
+        /// new lamp.
         /// </summary>
         public static Article AddArticle(DBA dba, string name, string number, int groupID = -1)
         {
@@ -188,6 +191,10 @@ namespace Tests
             surface.LumDistType = 1;
             surface.DimValue = 1;
             surface.FluxCorrectionFactor = 1;
+            surface.HeightC0 = 10;
+            surface.HeightC90 = 10;
+            surface.HeightC180 = 10;
+            surface.HeightC270 = 10;
             surface.LDC = MakeFile(Ldt(name, number), number + ".ldt", NodeSubTypes.Photometry, FileCategories.LDC);
             LampGeometry lamp = new LampGeometry();
             lamp.ID = AddLamp(dba, name + " lamp", 1000);
