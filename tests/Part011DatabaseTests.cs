@@ -131,6 +131,29 @@ namespace Tests
             Assert.Equal(lamp.PhotometryFile.BinaryContent, Assert.Single(plain.GetLamps()).PhotometryFile.BinaryContent);
         }
 
+        [Fact]
+        public void SavingAnArticleAgainReplacesWhatChanged()
+        {
+            Article saved = TestCatalogue.AddArticle(m_Dba, "Downlight", "DL-100");
+            int other = TestCatalogue.AddGroup(m_Dba, "Spots");
+            Article article = m_Dba.GetLuminaireUsingFileCache(saved.ID, 0);
+            article.SetName(0, "Recessed downlight");
+            article.Groups[0].ID = other;
+            article.Picture = null;
+            article.Geometries[0].SizeZ = 120;
+
+            Assert.Equal(saved.ID, m_Dba.SaveSimpleLuminaire(article, false));
+            Article read = m_Dba.GetLuminaireUsingFileCache(saved.ID, 0);
+            Assert.Equal("Recessed downlight", read.GetName(0));
+            Assert.Equal("Spots", Assert.Single(read.Groups).GetName(0));
+            Assert.Null(read.Picture);
+            Assert.Equal(120, read.Geometries[0].SizeZ);
+            Assert.Equal(1000, Assert.Single(read.GetLamps()).LampData.Flux);
+            // the old group stays, only its link is gone; the picture's node went with the save's clean-up
+            Assert.Empty(m_Dba.GetLuminaireIDsByGroupNode(saved.Groups[0].ID, false));
+            Assert.True(m_Dba.CheckUnusedNodes(null, false).Result);
+        }
+
         #endregion
 
         #region Groups, hierarchies, files, manufacturer information
@@ -250,9 +273,11 @@ namespace Tests
             int groupID = Assert.Single(article.Groups).ID;
 
             Assert.True(m_Dba.IsLampUsed(lampID, false));
+            Assert.Equal("Downlight lamp", m_Dba.GetLampList(0, false).Rows[0]["Name"]);
             Assert.True(m_Dba.DeleteLamp(lampID, true));
             Assert.True(m_Dba.IsNodeMarkedDeleted(lampID, false));
             Assert.Empty(m_Dba.GetTopNodes(lampID, false));
+            Assert.Equal(0, m_Dba.GetLampList(0, false).Rows.Count);
             Assert.Empty(m_Dba.GetLuminaireUsingFileCache(article.ID, 0).GetLamps());
 
             Assert.True(m_Dba.DeleteGroup(groupID, true));
