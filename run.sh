@@ -2,6 +2,7 @@
 # The project's commands:
 #   ./run.sh test                 build everything, run all tests under Xvfb, print "N passed, N failed"
 #   ./run.sh plugin               start the PlugIn (starts the Ralneren host stand-in first when it isn't running)
+#   ./run.sh comparer ARGS...     build, then run the DB structure comparer (part 001) with ARGS
 set -uo pipefail
 cd "$(dirname "$0")"
 
@@ -32,6 +33,12 @@ case "${1:-}" in
         build
         pgrep -x Ralneren >/dev/null || (stubs/Ralneren/Host/bin/Ralneren &)
         exec mono 007_PlugIn/bin/Debug/net48/PlugIn.exe
+        ;;
+    comparer)
+        build
+        shift
+        program="$PWD/001_DBStructureComparerProgram/bin/Debug/net48/DBStructureComparerProgram.exe"
+        cd "$OLDPWD" && exec mono "$program" "$@"
         ;;
     *)
         sed -n '2,5p' "$0"; exit 2

@@ -191,7 +191,8 @@ namespace DBStructureComparer
                 foreach (var v in this)
                 {
                     rtbox.AppendText(v.Key + "\n");
-                    rtbox.Find(v.Key, RichTextBoxFinds.Reverse);
+                    int found = rtbox.Find(v.Key, RichTextBoxFinds.Reverse);
+                    if (found >= 0) rtbox.Select(found, v.Key.Length); // Mono's Find does not select
                     rtbox.SelectionColor = v.Value;
                     
                 }
