@@ -3,6 +3,7 @@
 #   ./run.sh test                 build everything, run all tests under Xvfb, print "N passed, N failed"
 #   ./run.sh plugin               start the PlugIn (starts the Ralneren host stand-in first when it isn't running)
 #   ./run.sh comparer ARGS...     build, then run the DB structure comparer (part 001) with ARGS
+#   ./run.sh catalogue FILE       build, then make a new, empty catalogue FILE from Database/Catalogue.sql
 set -uo pipefail
 cd "$(dirname "$0")"
 
@@ -40,7 +41,16 @@ case "${1:-}" in
         program="$PWD/001_DBStructureComparerProgram/bin/Debug/net48/DBStructureComparerProgram.exe"
         cd "$OLDPWD" && exec mono "$program" "$@"
         ;;
+    catalogue)
+        [ $# -eq 2 ] || { echo "usage: ./run.sh catalogue FILE" >&2; exit 2; }
+        case "$2" in /*) target="$2" ;; *) target="$OLDPWD/$2" ;; esac
+        [ -e "$target" ] && { echo "$target exists already" >&2; exit 1; }
+        build
+        # the tests' TestCatalogue makes it: each statement through the Jet stand-in, then DBA.ImportEnums
+        csharp -r:tests/bin/Debug/net48/Tests.dll -r:tests/bin/Debug/net48/Catalogue.dll \
+            -e "Tests.TestCatalogue.Create(\"$target\", true);"
+        ;;
     *)
-        sed -n '2,5p' "$0"; exit 2
+        sed -n '2,6p' "$0"; exit 2
         ;;
 esac
