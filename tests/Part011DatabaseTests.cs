@@ -154,6 +154,32 @@ namespace Tests
             Assert.True(m_Dba.CheckUnusedNodes(null, false).Result);
         }
 
+        [Fact]
+        public void ALampIsMarkedDeletedRestoredAndSavedAgain()
+        {
+            int lampID = TestCatalogue.AddLamp(m_Dba, "Spot lamp", 500);
+            Assert.True(m_Dba.DeleteLamp(lampID, false));
+            Assert.True(m_Dba.IsNodeMarkedDeleted(lampID, false));
+            Assert.Equal(0, m_Dba.GetLampList(0, false).Rows.Count);
+            Assert.Equal(lampID, m_Dba.GetDeletedLampList(0, false).Rows[0]["ID"]);
+            Assert.True(m_Dba.UndeleteLamp(lampID));
+            Assert.False(m_Dba.IsNodeMarkedDeleted(lampID, false));
+            Assert.Equal("Spot lamp", m_Dba.GetLampList(0, false).Rows[0]["Name"]);
+
+            LampGeometry lamp = m_Dba.GetLampUsingFileCache(lampID, 0, false);
+            lamp.SetName(0, "Bright spot lamp");
+            lamp.LampData.Flux = 650;
+            // no spectrum: the program's "not assigned" spectrum is no reference to save
+            lamp.SpectrumRef = null;
+            Assert.Equal(lampID, m_Dba.SaveLamp(lamp, false));
+            LampGeometry read = m_Dba.GetLamp(lampID, 0, false);
+            Assert.Equal("Bright spot lamp", read.GetName(0));
+            Assert.Equal(650, read.LampData.Flux);
+            Assert.Equal(0.9, Assert.Single(read.LampMFs).LumenMaintenanceFactor);
+            Assert.Equal("Spot lamp.ldt", read.PhotometryFile.FileName);
+            Assert.Empty(m_Failures);
+        }
+
         #endregion
 
         #region Groups, hierarchies, files, manufacturer information
@@ -273,11 +299,9 @@ namespace Tests
             int groupID = Assert.Single(article.Groups).ID;
 
             Assert.True(m_Dba.IsLampUsed(lampID, false));
-            Assert.Equal("Downlight lamp", m_Dba.GetLampList(0, false).Rows[0]["Name"]);
             Assert.True(m_Dba.DeleteLamp(lampID, true));
-            Assert.True(m_Dba.IsNodeMarkedDeleted(lampID, false));
             Assert.Empty(m_Dba.GetTopNodes(lampID, false));
-            Assert.Equal(0, m_Dba.GetLampList(0, false).Rows.Count);
+            Assert.False(m_Dba.IsLampUsed(lampID, false));
             Assert.Empty(m_Dba.GetLuminaireUsingFileCache(article.ID, 0).GetLamps());
 
             Assert.True(m_Dba.DeleteGroup(groupID, true));
