@@ -59,8 +59,7 @@ namespace Tests
                 Assert.Equal(Enum.GetValues(typeof(NodeSubTypes)).Length, dba.GetNoEntries("NodeSubType", false));
                 Assert.Equal(Enum.GetValues(typeof(InfoTypes)).Length, dba.GetNoEntries("InformationType", false));
                 Assert.Equal(Enum.GetValues(typeof(LanguageDependentInfoTypes)).Length, dba.GetNoEntries("LanguageDependentInfoType", false));
-                // the fixed nodes are found through their types now
-                Assert.Equal(1, dba.GetNoNodesByType(NodeTypes.Assigned, false));
+                // queries find types by these labels (GetComment, GetLampList...)
                 Assert.Equal("Comment", dba.ExecuteDBQuery("SELECT [Label] FROM InformationType WHERE ID=6", null, false).Rows[0]["Label"]);
             }
             finally
@@ -304,8 +303,14 @@ namespace Tests
             Assert.False(m_Dba.IsLampUsed(lampID, false));
             Assert.Empty(m_Dba.GetLuminaireUsingFileCache(article.ID, 0).GetLamps());
 
+            // the group saved again with a picture below it: deleting the group takes its picture's node too
+            Group group = m_Dba.GetGroup(groupID, 0, false);
+            group.ContentList.Add(new NumberedObject { SortNo = 1, Content = TestCatalogue.MakeFile(TestCatalogue.Png(Color.Red), "family.png", NodeSubTypes.PictureGroup, FileCategories.Picture) });
+            Assert.Equal(groupID, m_Dba.SaveGroup(group, false));
+            int pictureNode = Assert.Single(m_Dba.GetFileNodeIDList(groupID, false));
             Assert.True(m_Dba.DeleteGroup(groupID, true));
             Assert.Null(m_Dba.GetGroup(groupID, 0, false));
+            Assert.Equal(-1, m_Dba.GetNodeTypeID(pictureNode, false));
             Assert.Empty(m_Dba.GetLuminaireUsingFileCache(article.ID, 0).Groups);
 
             Module module = new Module();
@@ -352,13 +357,12 @@ namespace Tests
             Assert.True(m_Dba.CheckUnusedNodes(null, false).Result);
             Assert.Equal(-1, m_Dba.GetNodeTypeID(article.ID, false));
             Assert.Equal(0, m_Dba.GetNoEntries("Article", false));
-            // the lamp and the group stay: they are linked below node 3
+            // the lamp stays: it is linked below node 3
             Assert.Equal("Downlight lamp", m_Dba.GetLamp(lampID, 0, false).GetName(0));
 
             // the texts, informations and C-plane heights of the removed nodes are left over
-            CheckInfo texts = m_Dba.CheckLangDepInfoOrphans(false);
-            Assert.False(texts.Result);
-            Assert.True(m_Dba.CheckGeoHeightLEOOrphans(false).AdditionalInfo is List<int>);
+            Assert.False(m_Dba.CheckLangDepInfoOrphans(false).Result);
+            Assert.False(m_Dba.CheckInformationOrphans(false).Result);
             Assert.Single((List<int>)m_Dba.CheckGeoHeightLEOOrphans(false).AdditionalInfo);
             m_Dba.CleanUpUnusedInfos(false);
             Assert.True(m_Dba.CheckLangDepInfoOrphans(false).Result);
