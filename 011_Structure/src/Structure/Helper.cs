@@ -107,6 +107,16 @@ namespace Structure
         }
 
         /// <summary>
+        /// Makes the light-distribution (LDC) picture of the bytes of a photometry file, drawn by Ralneren
+        /// </summary>
+        /// <param name="content">The bytes of the photometry file</param>
+        /// <param name="width">The width (and height) of the picture</param>
+        public static Image GetLdcImage(byte[] content, int width)
+        {
+            return new Dial.Photometry.Photometry(content).GetPictureAsBitmap(Dial.Ralneren.UnifiedLuminaireData.PictureFormat.Png, width);
+        }
+
+        /// <summary>
         /// Shrinks the picture of a file node until it fits the given size: first saved as JPEG with falling
         /// quality down to the minimum quality, then with smaller dimensions. A picture that fits is left as it is.
         /// </summary>

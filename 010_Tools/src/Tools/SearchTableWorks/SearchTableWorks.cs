@@ -25,9 +25,16 @@ namespace SearchTableWorks
             m_Hashes = new Hashtable();
         }
 
+        private SearchDataTable()
+            : this(0)
+        {
+        }
+
         public SearchDataTable(int languageId, DataTable table)
             : this(languageId)
         {
+            foreach (DataColumn column in table.Columns)
+                Columns.Add(column.ColumnName, column.DataType);
             foreach (DataRow row in table.Rows)
             {
                 Add(row);
@@ -260,8 +267,8 @@ namespace SearchTableWorks
             builder.Append("Category = '");
             builder.Append(cat);
             builder.Append("' ");
-            builder.Append("AND ");
-            switch (value.GetType().ToString())
+            builder.Append(value == null ? string.Empty : "AND ");
+            switch (value == null ? string.Empty : value.GetType().ToString())
             {
                 case "System.Double":
                     builder.Append("NumericValue = ");
@@ -640,7 +647,7 @@ namespace SearchTableWorks
                         {
                             newRow[builder.ToString()] = row["Value"];
                         }
-                        else if (row["NumericValue"] != null)
+                        else if (row["NumericValue"] != null && row["NumericValue"] != DBNull.Value)
                         {
                             newRow[builder.ToString()] = row["NumericValue"];
                         }

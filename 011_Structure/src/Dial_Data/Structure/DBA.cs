@@ -35,7 +35,11 @@ namespace Structure
             /// <summary>
             /// A random cache item will be removed when needed
             /// </summary>
-            Random
+            Random,
+            /// <summary>
+            /// Items are cached while the limit is not reached; then no item is removed
+            /// </summary>
+            CacheIfEmptyLimitElseWeaken
         }
         /// <summary>
         /// The event handler for the DBA event

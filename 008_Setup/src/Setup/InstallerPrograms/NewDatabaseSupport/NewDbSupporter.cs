@@ -366,13 +366,13 @@ namespace NewDatabaseSupport
                 switch (col.ToLower())
                 {
                     case "articlenodeid":
-                        colList.Add(new KeyValuePair<int, int>((int)ProductParts.Article, (int)SearchCategories.ArticleNodeId));
+                        colList.Add(new KeyValuePair<int, int>((int)ProductParts.Article, (int)SearchCategories.ID));
                         break;
                     case "article_name":
                         colList.Add(new KeyValuePair<int, int>((int)ProductParts.Article, (int)SearchCategories.Name));
                         break;
                     case "article_number":
-                        colList.Add(new KeyValuePair<int, int>((int)ProductParts.Article, (int)SearchCategories.OrderNumber));
+                        colList.Add(new KeyValuePair<int, int>((int)ProductParts.Article, (int)SearchCategories.Number));
                         break;
                     case "group2_name":
                         colList.Add(new KeyValuePair<int, int>((int)ProductParts.Group2, (int)SearchCategories.Name));
@@ -392,17 +392,17 @@ namespace NewDatabaseSupport
                     case "article_dcmountingtype":
                         colList.Add(new KeyValuePair<int, int>((int)ProductParts.Article, (int)SearchCategories.DCMountingType));
                         break;
-                    case "equipment_numberlamps":
-                        colList.Add(new KeyValuePair<int, int>((int)ProductParts.Equipment, (int)SearchCategories.NumberLamps));
+                    case "equipment_nrlamps":
+                        colList.Add(new KeyValuePair<int, int>((int)ProductParts.Equipment, (int)SearchCategories.NrLamps));
                         break;
                     case "article_description":
-                        colList.Add(new KeyValuePair<int, int>((int)ProductParts.Article, (int)SearchCategories.Description));
+                        colList.Add(new KeyValuePair<int, int>((int)ProductParts.Article, (int)SearchCategories.DescriptionText));
                         break;
                     case "article_descriptionid":
                         colList.Add(new KeyValuePair<int, int>((int)ProductParts.Article, (int)SearchCategories.DescriptionId));
                         break;
                     case "article_ldc":
-                        colList.Add(new KeyValuePair<int, int>((int)ProductParts.Article, (int)SearchCategories.ULD));
+                        colList.Add(new KeyValuePair<int, int>((int)ProductParts.Article, (int)SearchCategories.LDC));
                         break;
                     case "article_picture":
                         colList.Add(new KeyValuePair<int, int>((int)ProductParts.Article, (int)SearchCategories.Picture));

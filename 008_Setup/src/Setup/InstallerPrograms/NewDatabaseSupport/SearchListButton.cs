@@ -103,7 +103,7 @@ namespace NewDatabaseSupport
                 case CategoryType.Numeric:
                     col = "NumericValue";
                     break;
-                case CategoryType.Id:
+                case CategoryType.ID:
                     col = "ID";
                     break;
             }
