@@ -1,0 +1,93 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using SearchTableWorks;
+using Xunit;
+
+namespace Tests
+{
+    public class Part010Tests
+    {
+        /// <summary>
+        /// Rows as the search table gives them for a language: article 1 "Alpha" with 3000 lm and picture 21,
+        /// article 2 "Beta" with two lamps of 3000 and 5000 lm.
+        /// </summary>
+        private static SearchDataTable MakeSearchTable()
+        {
+            DataTable rows = new DataTable();
+            rows.Columns.Add("ArticleNodeId", typeof(int));
+            rows.Columns.Add("ProductPart", typeof(string));
+            rows.Columns.Add("Category", typeof(string));
+            rows.Columns.Add("Value", typeof(string));
+            rows.Columns.Add("NumericValue", typeof(double));
+            rows.Columns.Add("IdValue", typeof(int));
+            rows.Columns.Add("Id", typeof(int));
+            rows.Rows.Add(1, "Article", "Name", "Alpha", null, null, 1);
+            rows.Rows.Add(1, "Lamp", "Flux", null, 3000d, null, 11);
+            rows.Rows.Add(1, "Article", "Picture", null, null, 21, 21);
+            rows.Rows.Add(2, "Article", "Name", "Beta", null, null, 2);
+            rows.Rows.Add(2, "Lamp", "Flux", null, 3000d, null, 12);
+            rows.Rows.Add(2, "Lamp", "Flux", null, 5000d, null, 13);
+            return new SearchDataTable(0, rows);
+        }
+
+        [Fact]
+        public void SearchDataTableSelectsValuesAndMakesTheArticleInfoTable()
+        {
+            SearchDataTable table = MakeSearchTable();
+            Assert.Equal(6, table.Rows.Count);
+
+            DataTable selected;
+            Assert.Equal(QueryResult.SUCCESS, table.Select(ProductParts.Article, SearchCategories.Name, "Beta", out selected));
+            Assert.Single(selected.Rows);
+            Assert.Equal(2, selected.Rows[0]["ArticleNodeId"]);
+            Assert.Equal(QueryResult.SUCCESS, table.Select(ProductParts.Lamp, SearchCategories.Flux, out selected));
+            Assert.Equal(3, selected.Rows.Count);
+
+            List<int> ids;
+            Assert.Equal(QueryResult.SUCCESS, table.GetArticleNodeIdList(ProductParts.Lamp, SearchCategories.Flux, 3000d, out ids));
+            Assert.Equal(new[] { 1, 2 }, ids);
+            table.GetArticleNodeIdList(ProductParts.Lamp, SearchCategories.Flux, 5000d, out ids);
+            Assert.Equal(new[] { 2 }, ids);
+
+            DataTable info;
+            Assert.Equal(QueryResult.SUCCESS, table.GetArticleInfoTable(new List<int> { 2, 1 }, out info));
+            Assert.Equal(new object[] { "2", "1" }, new[] { info.Rows[0]["ArticleNodeId"], info.Rows[1]["ArticleNodeId"] });
+            Assert.Equal("Alpha", info.Rows[1]["Article_Name"]);
+            Assert.Equal("3000", info.Rows[1]["Lamp_Flux"]);
+            // an id value is taken when there is neither text nor number
+            Assert.Equal("21", info.Rows[1]["Article_Picture"]);
+            Assert.Equal(DBNull.Value, info.Rows[0]["Article_Picture"]);
+        }
+
+        [Fact]
+        public void SearchTableProfileIsSavedAndLoaded()
+        {
+            string fileName = Path.Combine(Path.GetTempPath(), "profile-" + Guid.NewGuid() + ".stp");
+            try
+            {
+                SearchTableProfile profile = new SearchTableProfile();
+                profile.Languages = new List<int> { 3 };
+                profile.Criteria.Add(new KeyValuePair<ProductParts, SearchCategories>(ProductParts.Group1, SearchCategories.Name));
+                profile.Criteria.Add(new KeyValuePair<ProductParts, SearchCategories>(ProductParts.Lamp, SearchCategories.Flux));
+                profile.SaveToFile(fileName, false);
+
+                SearchTableProfile loaded = SearchTableProfile.CreateFromFile(fileName);
+                Assert.Equal(profile.Criteria, loaded.Criteria);
+                Assert.Equal(new[] { 3 }, loaded.Languages);
+                Assert.Equal(profile.Criteria, SearchTableProfile.CreateFromBinary(File.ReadAllBytes(fileName)).Criteria);
+
+                Assert.Throws<IOException>(() => profile.SaveToFile(fileName, false));
+                // saved over an old profile, the default language is added
+                profile.SaveToFile(fileName, true);
+                Assert.Equal(new[] { 3, 0 }, SearchTableProfile.CreateFromFile(fileName).Languages);
+            }
+            finally
+            {
+                File.Delete(fileName);
+            }
+            Assert.Throws<FileNotFoundException>(() => SearchTableProfile.CreateFromFile(fileName));
+        }
+    }
+}
