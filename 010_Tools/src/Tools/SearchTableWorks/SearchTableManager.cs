@@ -276,24 +276,16 @@ namespace SearchTableWorks
                             }
                             break;
                         case SearchCategories.LDC:
-                            Structure.File photometry = null;
-                            foreach (Equipment equipment in article.GetEquipments())
+                            foreach (DataItem dataItem in ULDEngine.GetDataItems(article))
                             {
-                                if (photometry == null && equipment.PhotometryFile != null)
+                                foreach (LEO leo in dataItem.LEOList)
                                 {
-                                    photometry = equipment.PhotometryFile;
+                                    Structure.File ldc = leo.LightEmittingSurface != null ? leo.LightEmittingSurface.LDC : null;
+                                    if (ldc != null && values.Count == 0)
+                                    {
+                                        values.Add(new KeyValuePair<int, object>(ldc.ID, ldc.ID));
+                                    }
                                 }
-                            }
-                            foreach (LampGeometry lamp in article.GetLamps())
-                            {
-                                if (photometry == null && lamp.PhotometryFile != null)
-                                {
-                                    photometry = lamp.PhotometryFile;
-                                }
-                            }
-                            if (photometry != null)
-                            {
-                                values.Add(new KeyValuePair<int, object>(photometry.ID, photometry.ID));
                             }
                             break;
                         case SearchCategories.MountingType:
