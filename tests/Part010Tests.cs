@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Data;
 using System.IO;
+using System.Threading;
 using SearchTableWorks;
 using Xunit;
 
@@ -88,6 +90,89 @@ namespace Tests
                 File.Delete(fileName);
             }
             Assert.Throws<FileNotFoundException>(() => SearchTableProfile.CreateFromFile(fileName));
+        }
+
+        /// <summary>
+        /// Builds the search table and waits for the end; gives the values that were left out.
+        /// </summary>
+        private static List<EntryError> Build(SearchTableManager manager, List<KeyValuePair<ProductParts, SearchCategories>> criteria, bool overrideExisting, bool alwaysRefill, List<int> progress)
+        {
+            using (ManualResetEvent finished = new ManualResetEvent(false))
+            {
+                RunWorkerCompletedEventArgs end = null;
+                ProgressChangedEventHandler onProgress = delegate(object sender, ProgressChangedEventArgs e) { progress.Add(e.ProgressPercentage); };
+                RunWorkerCompletedEventHandler onFinished = delegate(object sender, RunWorkerCompletedEventArgs e) { end = e; finished.Set(); };
+                manager.OnProgressChanged += onProgress;
+                manager.OnFinished += onFinished;
+                manager.BuildSearchTableInDb(new List<int> { 0 }, criteria, overrideExisting, alwaysRefill);
+                Assert.True(finished.WaitOne(60000));
+                manager.OnProgressChanged -= onProgress;
+                manager.OnFinished -= onFinished;
+                Assert.Null(end.Error);
+                Assert.False(end.Cancelled);
+                return (List<EntryError>)end.Result;
+            }
+        }
+
+        [Fact]
+        public void SearchTableIsBuiltRefilledAndRead()
+        {
+            string catalogue = SearchCatalogue.Make();
+            try
+            {
+                List<KeyValuePair<ProductParts, SearchCategories>> criteria = new List<KeyValuePair<ProductParts, SearchCategories>>
+                {
+                    new KeyValuePair<ProductParts, SearchCategories>(ProductParts.Article, SearchCategories.Name),
+                    new KeyValuePair<ProductParts, SearchCategories>(ProductParts.Lamp, SearchCategories.Flux),
+                    new KeyValuePair<ProductParts, SearchCategories>(ProductParts.Article, SearchCategories.Picture),
+                    new KeyValuePair<ProductParts, SearchCategories>(ProductParts.Equipment, SearchCategories.Socket),
+                };
+                using (SearchTableManager manager = new SearchTableManager(catalogue, string.Empty))
+                {
+                    Assert.False(manager.DoesTableExist("SearchTable"));
+                    Assert.False(manager.IsLangIdInSearchTable(0));
+
+                    List<int> progress = new List<int>();
+                    List<EntryError> errors = Build(manager, criteria, false, false, progress);
+                    Assert.Equal(new[] { 33, 66, 100 }, progress);
+                    // an equipment has no socket: left out, once for each article
+                    Assert.Equal(3, errors.Count);
+                    Assert.Equal(SearchCategories.Socket, errors[0].Category);
+                    Assert.True(manager.DoesTableExist("SearchTable"));
+                    Assert.True(manager.IsLangIdInSearchTable(0));
+                    Assert.False(manager.IsLangIdInSearchTable(1));
+
+                    SearchDataTable table = manager.GetSearchTableFromDb(0);
+                    Assert.Equal(9, table.Rows.Count);
+                    List<int> ids;
+                    table.GetArticleNodeIdList(ProductParts.Lamp, SearchCategories.Flux, 1200d, out ids);
+                    Assert.Equal(2, ids.Count);
+
+                    // refilled: the rows of each article are replaced, not doubled
+                    Build(manager, criteria, false, true, new List<int>());
+                    Assert.Equal(9, manager.GetSearchTableFromDb(0).Rows.Count);
+                    // made anew with one criterion
+                    Build(manager, criteria.GetRange(0, 1), true, false, new List<int>());
+                    Assert.Equal(3, manager.GetSearchTableFromDb(0).Rows.Count);
+                    // existing and neither made anew nor refilled: left as it is
+                    progress.Clear();
+                    Build(manager, criteria, false, false, progress);
+                    Assert.Empty(progress);
+                    Assert.Equal(3, manager.GetSearchTableFromDb(0).Rows.Count);
+
+                    DataTable info;
+                    Assert.Equal(QueryResult.SUCCESS, manager.GetArticleInfoTable(0, out info, new List<int> { ids[1], 99999, ids[0] }, false, criteria.GetRange(0, 2)));
+                    Assert.Equal(new[] { "ArticleNodeId", "Article_Name", "Lamp_Flux" }, new[] { info.Columns[0].ColumnName, info.Columns[1].ColumnName, info.Columns[2].ColumnName });
+                    Assert.Equal(2, info.Rows.Count);
+                    Assert.Equal(ids[1], info.Rows[0]["ArticleNodeId"]);
+                    Assert.Equal("Downlight 2x18W", info.Rows[0]["Article_Name"]);
+                    Assert.Throws<ArgumentException>(() => manager.GetArticleInfoTable(0, out info, new List<int> { 99999 }, true, criteria));
+                }
+            }
+            finally
+            {
+                File.Delete(catalogue);
+            }
         }
     }
 }

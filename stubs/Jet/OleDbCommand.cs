@@ -122,8 +122,9 @@ namespace System.Data.OleDb
                         DataTable table = new DataTable(tableName);
                         for (int i = 0; i < count; i++)
                         {
+                            // SQLite gives a name that also stands in the query under an alias as "Label:1"; Jet keeps "Label".
+                            string name = Regex.Replace(reader.GetName(i), @":\d+$", string.Empty);
                             // Jet names a computed column without a name Expr1000, Expr1001... by its position.
-                            string name = reader.GetName(i);
                             if (types[i] == null && !PlainName.IsMatch(name))
                             {
                                 name = "Expr" + (1000 + i);

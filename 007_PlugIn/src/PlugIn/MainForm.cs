@@ -219,6 +219,7 @@ namespace PlugIn
             if (!m_DbSupporter.GetSelectedArticle(m_DetailArticleId, m_LanguageId))
             {
                 m_ArticleLabel.Text = "The article was not found in the catalogue.";
+                m_DetailArticleId = -1;
                 return;
             }
             m_ArticleLabel.Text = m_DbSupporter.SelectedArticle.GetNumber(m_LanguageId) + "  " + m_DbSupporter.SelectedArticle.GetName(m_LanguageId);

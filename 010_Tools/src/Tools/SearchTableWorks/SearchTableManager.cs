@@ -496,7 +496,7 @@ namespace SearchTableWorks
                 }
                 OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter> parameters = new OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter>();
                 parameters.Add(new OleDatabaseCommandParameter("LangId", OleDbType.Integer, langId));
-                return database.ExecuteDBQuery("SELECT TOP 1 ArticleNodeID FROM " + c_SearchTableName + " WHERE LanguageID=[LangId:]", parameters, false).Rows.Count > 0;
+                return Convert.ToInt32(database.ExecuteScalarDBQuery("SELECT COUNT(*) FROM " + c_SearchTableName + " WHERE LanguageID=[LangId:]", parameters, false)) > 0;
             }
             finally
             {
