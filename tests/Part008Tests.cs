@@ -212,6 +212,8 @@ namespace Tests
             using (Bitmap bitmap = new Bitmap(40, 30))
             using (MemoryStream png = new MemoryStream())
             {
+                using (Graphics graphics = Graphics.FromImage(bitmap))
+                    graphics.Clear(Color.SteelBlue);
                 bitmap.Save(png, ImageFormat.Png);
                 Structure.File picture = new Structure.File(png.ToArray());
                 picture.FileName = number + ".png";
