@@ -22,7 +22,7 @@ namespace SearchTableWorks
         private readonly string m_DatabaseFileName;
         private readonly string m_DatabasePassword;
         private readonly BackgroundWorker m_Worker;
-        private readonly List<EntryError> m_Errors = new List<EntryError>();
+        private List<EntryError> m_Errors = new List<EntryError>();
         private bool m_OverrideExisting;
         private bool m_AlwaysRefill;
 
@@ -43,6 +43,11 @@ namespace SearchTableWorks
 
         #endregion // Events
 
+        /// <summary>
+        /// A manager of the search table of the given catalogue
+        /// </summary>
+        /// <param name="dbPath">the catalogue file</param>
+        /// <param name="dbPass">the catalogue's password</param>
         public SearchTableManager(string dbPath, string dbPass)
         {
             m_DatabaseFileName = dbPath;
@@ -69,7 +74,7 @@ namespace SearchTableWorks
         {
             m_OverrideExisting = overrideExisting;
             m_AlwaysRefill = alwaysRefill;
-            m_Errors.Clear();
+            m_Errors = new List<EntryError>();
             m_Worker.RunWorkerAsync(new BwArgument(null, criteria, languages, false));
         }
 
