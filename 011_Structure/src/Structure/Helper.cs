@@ -107,6 +107,16 @@ namespace Structure
         }
 
         /// <summary>
+        /// Makes the light-distribution (LDC) picture of the bytes of a photometry file, as the host draws it
+        /// </summary>
+        /// <param name="content">The bytes of the photometry file</param>
+        /// <param name="picWidth">The width (and height) of the square picture in pixels</param>
+        public static Image GetLdcImage(byte[] content, int picWidth)
+        {
+            return new Dial.Photometry.Photometry(content).GetPictureAsBitmap(Dial.Ralneren.UnifiedLuminaireData.PictureFormat.Png, picWidth);
+        }
+
+        /// <summary>
         /// Shrinks the picture of a file node until it fits the given size: first saved as JPEG with falling
         /// quality down to the minimum quality, then with smaller dimensions. A picture that fits is left as it is.
         /// </summary>
