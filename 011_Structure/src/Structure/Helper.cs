@@ -107,13 +107,13 @@ namespace Structure
         }
 
         /// <summary>
-        /// Makes the light-distribution (LDC) picture of the bytes of a photometry file, as the host draws it
+        /// Makes the light-distribution (LDC) picture of the bytes of a photometry file, drawn by Ralneren
         /// </summary>
         /// <param name="content">The bytes of the photometry file</param>
-        /// <param name="picWidth">The width (and height) of the square picture in pixels</param>
-        public static Image GetLdcImage(byte[] content, int picWidth)
+        /// <param name="width">The width (and height) of the picture</param>
+        public static Image GetLdcImage(byte[] content, int width)
         {
-            return new Dial.Photometry.Photometry(content).GetPictureAsBitmap(Dial.Ralneren.UnifiedLuminaireData.PictureFormat.Png, picWidth);
+            return new Dial.Photometry.Photometry(content).GetPictureAsBitmap(Dial.Ralneren.UnifiedLuminaireData.PictureFormat.Png, width);
         }
 
         /// <summary>
