@@ -117,7 +117,7 @@ namespace Tests
         [Fact]
         public void SearchTableIsBuiltRefilledAndRead()
         {
-            string catalogue = SearchCatalogue.Make();
+            string catalogue = Part008Tests.MakeCatalogue();
             try
             {
                 List<KeyValuePair<ProductParts, SearchCategories>> criteria = new List<KeyValuePair<ProductParts, SearchCategories>>
@@ -145,7 +145,7 @@ namespace Tests
                     SearchDataTable table = manager.GetSearchTableFromDb(0);
                     Assert.Equal(9, table.Rows.Count);
                     List<int> ids;
-                    table.GetArticleNodeIdList(ProductParts.Lamp, SearchCategories.Flux, 1200d, out ids);
+                    table.GetArticleNodeIdList(ProductParts.Article, SearchCategories.Name, "Round", out ids);
                     Assert.Equal(2, ids.Count);
 
                     // refilled: the rows of each article are replaced, not doubled
@@ -165,7 +165,9 @@ namespace Tests
                     Assert.Equal(new[] { "ArticleNodeId", "Article_Name", "Lamp_Flux" }, new[] { info.Columns[0].ColumnName, info.Columns[1].ColumnName, info.Columns[2].ColumnName });
                     Assert.Equal(2, info.Rows.Count);
                     Assert.Equal(ids[1], info.Rows[0]["ArticleNodeId"]);
-                    Assert.Equal("Downlight 2x18W", info.Rows[0]["Article_Name"]);
+                    Assert.Equal("Round", info.Rows[0]["Article_Name"]);
+                    // Lamp_Flux is no longer in the table made anew
+                    Assert.Equal(DBNull.Value, info.Rows[0]["Lamp_Flux"]);
                     Assert.Throws<ArgumentException>(() => manager.GetArticleInfoTable(0, out info, new List<int> { 99999 }, true, criteria));
                 }
             }
