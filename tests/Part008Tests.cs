@@ -24,14 +24,22 @@ namespace Tests
         }
 
         /// <summary>
-        /// A new catalogue with three articles: "Round" 100.01 and "Square" 100.02 of the family Downlights,
-        /// "Round" 200.01 of the family Spots
+        /// A new catalogue of the manufacturer ACME with three articles: "Round" 100.01 and "Square" 100.02 of the
+        /// family Downlights, "Round" 200.01 of the family Spots
         /// </summary>
-        internal static string MakeCatalogue()
+        public static string MakeCatalogue()
         {
             string path = TestCatalogue.Create();
             DBA dba = new DBA(path);
             dba.OpenDBConnection();
+            ManufacturerInfo manufacturer = new ManufacturerInfo();
+            manufacturer.SetName(0, "ACME Lighting");
+            manufacturer.SetAdress(0, "1 Lamp Street, Lighttown");
+            manufacturer.SetEmailAdress(0, "info@acme.example");
+            manufacturer.SetURL(0, "http://www.acme.example");
+            manufacturer.SetDescription(0, "Luminaires for inside and outside.");
+            manufacturer.SetLogo(0, TestCatalogue.MakeFile(TestCatalogue.Png(Color.Orange), "logo.png", NodeSubTypes.PictureManufacturerLogo, FileCategories.Picture));
+            dba.SaveManufacturerInformation(manufacturer, false);
             int downlights = TestCatalogue.AddGroup(dba, "Downlights");
             int spots = TestCatalogue.AddGroup(dba, "Spots");
             TestCatalogue.AddArticle(dba, "Round", "100.01", downlights);
