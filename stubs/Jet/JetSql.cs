@@ -288,7 +288,7 @@ namespace System.Data.OleDb
                 if (tokens[end].Is("(")) depth++;
                 else if (tokens[end].Is(")") && depth-- == 0) break;
             }
-            tokens[end - 1].Text += " LIMIT " + limit;
+            tokens.Insert(end, new Token(TokenKind.Space, " LIMIT " + limit));
         }
 
         /// <summary>
