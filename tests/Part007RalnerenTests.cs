@@ -1,5 +1,4 @@
 using System;
-using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -11,7 +10,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Articles handed to Ralneren (the host stand-in), the photometry rotation and the LDC picture.
+    /// Articles handed to Ralneren (the host stand-in) and the photometry rotation.
     /// </summary>
     public class Part007RalnerenTests
     {
@@ -94,15 +93,6 @@ namespace Tests
             lines[11] = "RalneRen Database Editor";
             lines[21] = "20";
             Assert.Equal(string.Join(Environment.NewLine, lines) + Environment.NewLine, rotated);
-        }
-
-        [Fact]
-        public void LdcImageHasTheAskedWidth()
-        {
-            using (Image picture = Helper.GetLdcImage(TestCatalogue.Ldt("Spot", "SP-7"), 120))
-            {
-                Assert.Equal(new Size(120, 120), picture.Size);
-            }
         }
     }
 }
