@@ -2,7 +2,9 @@
 # The project's commands:
 #   ./run.sh test                 build everything, run all tests under Xvfb, print "N passed, N failed"
 #   ./run.sh plugin               start the PlugIn (starts the Ralneren host stand-in first when it isn't running)
-#   ./run.sh example CATALOGUE OUTDIR   export the catalogue's photometries (LDT, IES) into OUTDIR, show an article's additional infos
+#   ./run.sh comparer ARGS...     build, then run the DB structure comparer (part 001) with ARGS
+#   ./run.sh catalogue FILE       build, then make a new, empty catalogue FILE from Database/Catalogue.sql
+#   ./run.sh example CATALOGUE OUTDIR   build, then export CATALOGUE's photometries (LDT, IES) into OUTDIR and show an article's additional infos
 set -uo pipefail
 cd "$(dirname "$0")"
 
@@ -34,15 +36,29 @@ case "${1:-}" in
         pgrep -x Ralneren >/dev/null || (stubs/Ralneren/Host/bin/Ralneren &)
         exec mono 007_PlugIn/bin/Debug/net48/PlugIn.exe
         ;;
+    comparer)
+        build
+        shift
+        program="$PWD/001_DBStructureComparerProgram/bin/Debug/net48/DBStructureComparerProgram.exe"
+        cd "$OLDPWD" && exec mono "$program" "$@"
+        ;;
+    catalogue)
+        [ $# -eq 2 ] || { echo "usage: ./run.sh catalogue FILE" >&2; exit 2; }
+        case "$2" in /*) target="$2" ;; *) target="$OLDPWD/$2" ;; esac
+        [ -e "$target" ] && { echo "$target exists already" >&2; exit 1; }
+        build
+        # the tests' TestCatalogue makes it: each statement through the Jet stand-in, then DBA.ImportEnums
+        csharp -r:tests/bin/Debug/net48/Tests.dll -r:tests/bin/Debug/net48/Catalogue.dll \
+            -e "Tests.TestCatalogue.Create(\"$target\", true);"
+        ;;
     example)
-        [ $# -eq 3 ] || { sed -n '2,6p' "$0"; exit 2; }
-        # the paths are the caller's: taken from the folder run.sh was started in
-        catalogue=$(cd "$OLDPWD" && realpath -m -- "$2")
-        outdir=$(cd "$OLDPWD" && realpath -m -- "$3")
+        [ $# -eq 3 ] || { echo "usage: ./run.sh example CATALOGUE OUTDIR" >&2; exit 2; }
+        case "$2" in /*) catalogue="$2" ;; *) catalogue="$OLDPWD/$2" ;; esac
+        case "$3" in /*) outdir="$3" ;; *) outdir="$OLDPWD/$3" ;; esac
         build
         exec mono examples/bin/Debug/net48/Example.exe "$catalogue" "$outdir"
         ;;
     *)
-        sed -n '2,6p' "$0"; exit 2
+        sed -n '2,7p' "$0"; exit 2
         ;;
 esac
