@@ -23,7 +23,6 @@ namespace Tests
             DBA dba = new DBA(m_Path);
             dba.OpenDBConnection();
             m_Article = TestCatalogue.AddArticle(dba, "Downlight", "DL-100");
-            InMetres(dba, m_Article);
 
             // an article with a luminaire case only: no light emitting object, no photometry
             m_Bare = new Article("BARE-1");
@@ -45,23 +44,6 @@ namespace Tests
             {
                 Directory.Delete(m_Target, true);
             }
-        }
-
-        /// <summary>
-        /// The catalogue keeps sizes in metres (the exporter writes them to LDT in mm): the test article's case
-        /// (200 x 200 x 90), light emitting surface (100 x 100) and C-plane heights (10) are saved again in metres.
-        /// </summary>
-        private static void InMetres(DBA dba, Article article)
-        {
-            PhotometricGeometry surface = (PhotometricGeometry)article.GeometryCombis[0].Geometries[0];
-            foreach (Geometry geometry in new Geometry[] { article.Geometries[0], surface })
-            {
-                geometry.SizeX /= 1000;
-                geometry.SizeY /= 1000;
-                geometry.SizeZ /= 1000;
-                dba.SaveGeometryData(geometry.GeoData, false);
-            }
-            dba.ExecuteDBNonQuery("UPDATE GeometryHeightLightEmittingObject SET HeightC0=0.01, HeightC90=0.01, HeightC180=0.01, HeightC270=0.01", null, false);
         }
 
         private string[] Export(PhotometryType type, out PhotometryExporter exporter, params int[] articleIds)

@@ -107,7 +107,7 @@ namespace Tests
 
             Geometry luminaireCase = Assert.Single(article.Geometries);
             Assert.Equal((int)NodeSubTypes.LuminaireCase, luminaireCase.NodeSubType);
-            Assert.Equal(90, luminaireCase.SizeZ);
+            Assert.Equal(0.09, luminaireCase.SizeZ);
 
             // the light emitting object: its surface with the LDT, the equipment and the lamp with its own LDT
             DataItem dataItem = Assert.Single(ULDEngine.GetDataItems(article));

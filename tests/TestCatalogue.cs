@@ -180,21 +180,21 @@ namespace Tests
 
             Geometry luminaireCase = new Geometry();
             luminaireCase.NodeSubType = (int)NodeSubTypes.LuminaireCase;
-            luminaireCase.SizeX = 200;
-            luminaireCase.SizeY = 200;
-            luminaireCase.SizeZ = 90;
+            luminaireCase.SizeX = 0.2;
+            luminaireCase.SizeY = 0.2;
+            luminaireCase.SizeZ = 0.09;
             article.Geometries.Add(luminaireCase);
 
             PhotometricGeometry surface = new PhotometricGeometry();
-            surface.SizeX = 100;
-            surface.SizeY = 100;
+            surface.SizeX = 0.1;
+            surface.SizeY = 0.1;
             surface.LumDistType = 1;
             surface.DimValue = 1;
             surface.FluxCorrectionFactor = 1;
-            surface.HeightC0 = 10;
-            surface.HeightC90 = 10;
-            surface.HeightC180 = 10;
-            surface.HeightC270 = 10;
+            surface.HeightC0 = 0.01;
+            surface.HeightC90 = 0.01;
+            surface.HeightC180 = 0.01;
+            surface.HeightC270 = 0.01;
             surface.LDC = MakeFile(Ldt(name, number), number + ".ldt", NodeSubTypes.Photometry, FileCategories.LDC);
             LampGeometry lamp = new LampGeometry();
             lamp.ID = AddLamp(dba, name + " lamp", 1000);
