@@ -1,8 +1,8 @@
 using System;
+using Dial.IO;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
-using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
 
 namespace Structure
@@ -64,10 +64,7 @@ namespace Structure
         /// </summary>
         public static void Serialize(object content, string fileName)
         {
-            using (FileStream stream = new FileStream(fileName, FileMode.Create, FileAccess.Write))
-            {
-                new BinaryFormatter().Serialize(stream, content);
-            }
+            FileUtilities.Serialize(content, fileName);
         }
 
         /// <summary>
@@ -75,10 +72,7 @@ namespace Structure
         /// </summary>
         public static object Deserialize(string fileName)
         {
-            using (FileStream stream = new FileStream(fileName, FileMode.Open, FileAccess.Read))
-            {
-                return new BinaryFormatter().Deserialize(stream);
-            }
+            return FileUtilities.Deserialize(fileName);
         }
 
         /// <summary>
@@ -86,10 +80,7 @@ namespace Structure
         /// </summary>
         public static object Deserialize(byte[] content)
         {
-            using (MemoryStream stream = new MemoryStream(content))
-            {
-                return new BinaryFormatter().Deserialize(stream);
-            }
+            return DataStreamUtilities.Deserialize(content);
         }
 
         #endregion

@@ -1,19 +1,17 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 
 namespace Structure
 {
     /// <summary>
     /// The tool's settings store: options that are kept in the settings file (ToolSettings, saved with
-    /// SaveSettings) and session options that hold for the running session only.
+    /// SaveSettings), read as session options too.
     /// </summary>
     public static class ToolSettingsAccess
     {
         #region Class Member
 
         private static ToolSettings m_Settings = null;
-        private static Dictionary<string, object> m_SessionOptions = new Dictionary<string, object>();
 
         #endregion
 
@@ -84,14 +82,11 @@ namespace Structure
         }
 
         /// <summary>
-        /// Gets an option of the running session; a session option not set is taken from the options
+        /// Gets an option of the running session: nothing sets one for the session only, so it is the option
         /// </summary>
-        /// <returns>The value of the option, null if it is set neither for the session nor in the options</returns>
+        /// <returns>The value of the option, null if it is not set</returns>
         public static object GetSessionOption(string key)
         {
-            object value;
-            if (m_SessionOptions.TryGetValue(key, out value))
-                return value;
             return GetOption(key);
         }
     }
