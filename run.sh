@@ -17,7 +17,8 @@ build() {
 case "${1:-}" in
     test)
         build
-        runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
+        packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
+        runner="$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
         out=$(mktemp)
         xvfb-run -a mono "$runner" tests/bin/Debug/net48/Tests.dll -noshadow -parallel none 2>&1 | tee "$out"
         summary=$(grep -E "Total: [0-9]+, Errors: [0-9]+, Failed: [0-9]+" "$out" | tail -1)
