@@ -113,13 +113,34 @@ namespace Structure
         #region Dial defined informations
 
         /// <summary>
+        /// Tells whether an information is a dial defined one of the given type
+        /// </summary>
+        private static bool IsDialDefined(Information info, InfoTypes infoType)
+        {
+            return info != null && info.InformationTypeID == (int)infoType && info.DialDefined == 1;
+        }
+
+        /// <summary>
+        /// Makes a new dial defined information of the given type and adds it to the node
+        /// </summary>
+        private Information AddDialDefinedInfo(InfoTypes infoType)
+        {
+            Information info = new Information();
+            info.ID = -1;
+            info.DialDefined = 1;
+            info.InformationTypeID = (int)infoType;
+            m_Infos.Add(info);
+            return info;
+        }
+
+        /// <summary>
         /// Gets the first dial defined information of the given type, null if there is none
         /// </summary>
         private Information GetDialDefinedInfo(InfoTypes infoType)
         {
             foreach (Information info in m_Infos)
             {
-                if (info != null && info.InformationTypeID == (int)infoType && info.DialDefined == 1)
+                if (IsDialDefined(info, infoType))
                     return info;
             }
             return null;
@@ -132,13 +153,7 @@ namespace Structure
         {
             Information info = GetDialDefinedInfo(infoType);
             if (info == null)
-            {
-                info = new Information();
-                info.ID = -1;
-                info.DialDefined = 1;
-                info.InformationTypeID = (int)infoType;
-                m_Infos.Add(info);
-            }
+                info = AddDialDefinedInfo(infoType);
             return info;
         }
 
@@ -198,7 +213,7 @@ namespace Structure
             List<string> values = new List<string>();
             foreach (Information info in m_Infos)
             {
-                if (info != null && info.InformationTypeID == (int)infoType && info.DialDefined == 1)
+                if (IsDialDefined(info, infoType))
                     values.Add(info.Content ?? defaultValue);
             }
             return values;
@@ -209,12 +224,7 @@ namespace Structure
         /// </summary>
         protected void AddDialDefinedInfoToList(InfoTypes infoType, string content)
         {
-            Information info = new Information();
-            info.ID = -1;
-            info.DialDefined = 1;
-            info.InformationTypeID = (int)infoType;
-            info.Content = content;
-            m_Infos.Add(info);
+            AddDialDefinedInfo(infoType).Content = content;
         }
 
         /// <summary>
@@ -224,8 +234,7 @@ namespace Structure
         {
             m_Infos.RemoveAll(delegate(Information info)
             {
-                return info != null && info.InformationTypeID == (int)infoType && info.DialDefined == 1
-                    && info.Content == content;
+                return IsDialDefined(info, infoType) && info.Content == content;
             });
         }
 
@@ -236,7 +245,7 @@ namespace Structure
         {
             m_Infos.RemoveAll(delegate(Information info)
             {
-                return info != null && info.InformationTypeID == (int)infoType && info.DialDefined == 1;
+                return IsDialDefined(info, infoType);
             });
         }
 
