@@ -21,7 +21,7 @@ public class Part001Tests : IDisposable
     {
         Directory.CreateDirectory(m_Folder);
         m_Template = MakeDatabase("Template.dxb",
-            "CREATE TABLE Article (ID COUNTER PRIMARY KEY, Label TEXT(50), Amount LONG DEFAULT 0)",
+            "CREATE TABLE Article (ID COUNTER PRIMARY KEY, Label TEXT(50), Amount LONG DEFAULT 0, Made DATETIME)",
             "CREATE TABLE Lamp (ID LONG PRIMARY KEY, Flux DOUBLE DEFAULT 0)");
         m_ToCheck = MakeDatabase("Catalogue.dxb",
             "CREATE TABLE Article (ID COUNTER PRIMARY KEY, Label TEXT(50))",
@@ -81,6 +81,7 @@ public class Part001Tests : IDisposable
         OleDatabaseAccess access = new OleDatabaseAccess(m_ToCheck);
         access.OpenDBConnection();
         Assert.Equal(0, (int)access.ExecuteScalarDBQuery("SELECT Amount FROM Article WHERE Label = \"Spot\"", null, false));
+        Assert.IsType<DBNull>(access.ExecuteScalarDBQuery("SELECT Made FROM Article WHERE Label = \"Spot\"", null, false));
         access.CloseDBConnection();
     }
 

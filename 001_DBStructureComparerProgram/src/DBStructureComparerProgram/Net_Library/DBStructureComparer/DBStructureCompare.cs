@@ -415,6 +415,7 @@ namespace DBStructureComparer
         {
             bool wasOpen = this._conToCheck.State == ConnectionState.Open;
             NonQueryResult nRes = NonQueryResult.NoAction;
+            bool hasDefault = Convert.ToString(fieldInTemplate.Default) != String.Empty;
 
             try
             {
@@ -431,8 +432,11 @@ namespace DBStructureComparer
                         addColumn.Append(fieldInTemplate.Name);
                         addColumn.Append(" ");
                         addColumn.Append(fieldInTemplate.DataType);
-                        addColumn.Append(" DEFAULT ");
-                        addColumn.Append(fieldInTemplate.Default);
+                        if (hasDefault)
+                        {
+                            addColumn.Append(" DEFAULT ");
+                            addColumn.Append(fieldInTemplate.Default);
+                        }
 
                         using (var cmd = new OleDatabaseCommand(this._conToCheck.Reference, addColumn.ToString()))
                         {
@@ -449,8 +453,11 @@ namespace DBStructureComparer
                         modifyColumn.Append(fieldInTemplate.Name);
                         modifyColumn.Append(" ");
                         modifyColumn.Append(fieldInTemplate.DataType);
-                        modifyColumn.Append(" SET DEFAULT ");
-                        modifyColumn.Append(fieldInTemplate.Default);
+                        if (hasDefault)
+                        {
+                            modifyColumn.Append(" SET DEFAULT ");
+                            modifyColumn.Append(fieldInTemplate.Default);
+                        }
                         using (var cmd = new OleDatabaseCommand(this._conToCheck.Reference, modifyColumn.ToString()))
                         {
                             cmd.Execute();
@@ -458,6 +465,8 @@ namespace DBStructureComparer
                         nRes = NonQueryResult.Changed;
                     }
                     //Give the column the default value where it is missing.
+                    if (!hasDefault)
+                        return nRes;
                     StringBuilder restoreColumn = new StringBuilder("UPDATE [");
                     restoreColumn.Append(tableName);
                     restoreColumn.Append("] SET ");
