@@ -20,7 +20,7 @@ case "${1:-}" in
         packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
         runner="$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
         out=$(mktemp)
-        xvfb-run -a mono "$runner" tests/bin/Debug/net48/Tests.dll -noshadow -parallel none 2>&1 | tee "$out"
+        xvfb-run -a mono "$runner" tests/bin/Debug/net48/Tests.dll -noshadow -noappdomain -parallel none 2>&1 | tee "$out"
         summary=$(grep -E "Total: [0-9]+, Errors: [0-9]+, Failed: [0-9]+" "$out" | tail -1)
         rm -f "$out"
         total=$(sed -E 's/.*Total: ([0-9]+).*/\1/' <<<"$summary")
@@ -49,8 +49,9 @@ case "${1:-}" in
         [ -e "$target" ] && { echo "$target exists already" >&2; exit 1; }
         build
         # the tests' TestCatalogue makes it: each statement through the Jet stand-in, then DBA.ImportEnums
+        # (csharp itself ends with 0 after an exception: a failure ends with 1 here)
         csharp -r:tests/bin/Debug/net48/Tests.dll -r:tests/bin/Debug/net48/Catalogue.dll \
-            -e "Tests.TestCatalogue.Create(\"$target\", true);"
+            -e "try { Console.WriteLine(Tests.TestCatalogue.Create(\"$target\", true)); } catch (Exception e) { Console.Error.WriteLine(e); Environment.Exit(1); }"
         ;;
     example)
         [ $# -eq 3 ] || { echo "usage: ./run.sh example CATALOGUE OUTDIR" >&2; exit 2; }

@@ -28,12 +28,11 @@ namespace Tests
         [Fact]
         public void StartUpNeedsRalneren()
         {
-            foreach (Process running in Process.GetProcessesByName("Ralneren"))
+            // without a host (unless another one runs on this machine): not met
+            if (Process.GetProcessesByName("Ralneren").Length == 0)
             {
-                running.Kill();
-                running.WaitForExit();
+                Assert.False(CUtilities.TestStartUpConditionsMet());
             }
-            Assert.False(CUtilities.TestStartUpConditionsMet());
 
             using (Process host = Process.Start(TestPaths.RalnerenHost))
             {
