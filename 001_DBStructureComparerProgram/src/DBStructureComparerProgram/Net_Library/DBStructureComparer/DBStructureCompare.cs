@@ -321,6 +321,7 @@ namespace DBStructureComparer
                     foreach (var f in templateFields)
                     {
                         createQuery.Append(f.Name);
+                        createQuery.Append(" ");
                         createQuery.Append(f.DataType);
                         if (j++ < counter)
                             createQuery.Append(", ");
@@ -660,8 +661,10 @@ namespace DBStructureComparer
 
         public void Dispose()
         {
-            this._conTemplate.Close();
-            this._conToCheck.Close();
+            if (this._conTemplate != null)
+                this._conTemplate.Close();
+            if (this._conToCheck != null)
+                this._conToCheck.Close();
         }
     }
 }
