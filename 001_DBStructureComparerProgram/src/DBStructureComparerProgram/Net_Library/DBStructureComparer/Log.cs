@@ -156,7 +156,7 @@ namespace DBStructureComparer
         public bool SaveToTextFile(ref string path, bool overwrite)
         {
             string dest = this.PreparePath(path, overwrite);
-            if (Directory.Exists(Path.GetDirectoryName(path))) //Only if the directory exists..
+            if (Directory.Exists(Path.GetDirectoryName(Path.GetFullPath(path)))) //Only if the directory exists..
             {
                 using (StreamWriter writer = File.CreateText(dest))
                 {
@@ -185,7 +185,7 @@ namespace DBStructureComparer
         public bool SaveToRtfFile(ref string path, bool overwrite)
         {
             string dest = this.PreparePath(path, overwrite);
-            if (Directory.Exists(Path.GetDirectoryName(path))) //Checks if the directory path to the log exists.
+            if (Directory.Exists(Path.GetDirectoryName(Path.GetFullPath(path)))) //Checks if the directory path to the log exists.
             {
                 RichTextBox rtbox = new RichTextBox();
                 foreach (var v in this)
