@@ -14,6 +14,7 @@ namespace Tests
             updates.Add("100 4.1", "old");
             updates.Add("300 4.2", "latest");
             updates.Add("200 4.0", "middle");
+            updates.Add("200 4.1", "middle too");
             updates.Add("900 5.0", "other version");
             CatalogueDatabaseUpdateIndex index = new CatalogueDatabaseUpdateIndex(updates);
 

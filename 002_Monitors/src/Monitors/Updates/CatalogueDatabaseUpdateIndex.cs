@@ -84,7 +84,7 @@ namespace Dial.Catalogues.Update
                 {
                     if (updateFileTimestamp > databaseTimestamp)
                     {
-                        t_Updates.Add(updateFileTimestamp, kvpUpdate.Value);
+                        t_Updates[updateFileTimestamp] = kvpUpdate.Value;
 
                         if (updateFileTimestamp > latestTimestamp)
                         {
