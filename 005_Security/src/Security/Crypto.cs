@@ -191,7 +191,7 @@ namespace Dial.Security.Cryptography
         {
             byte[] hash;
 
-            using (FileStream fs = new FileStream(fileName, FileMode.Open))
+            using (FileStream fs = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.Read))
             {
                 MD5 md5Hash = new MD5CryptoServiceProvider();
                 hash = md5Hash.ComputeHash(fs);
