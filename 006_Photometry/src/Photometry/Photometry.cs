@@ -120,7 +120,11 @@ namespace Dial.Photometry
 			byte[] tmpByteArray = GetPictureAsByteArray(pictureFormat, pictureSize);
 
 			MemoryStream thestream = new MemoryStream(tmpByteArray);
-			Bitmap thebitmap = new Bitmap(thestream);
+			Bitmap thebitmap;
+			using (Bitmap streamBitmap = new Bitmap(thestream))
+			{
+				thebitmap = new Bitmap(streamBitmap);
+			}
 			thestream.Close();
 
 			return thebitmap ;
