@@ -508,6 +508,10 @@ namespace NewDatabaseSupport
                 case "article_descriptionid":
                     return "Article_DescriptionId";
 
+                //Article LDC id
+                case "article_ldc":
+                    return "Article_LDC";
+
                 //Article picture id
                 case "article_picture":
                     return "Article_Picture";
