@@ -89,7 +89,7 @@ namespace NewDatabaseSupport
         {
             get
             {
-                return Convert.ToDouble(m_FileContent[4].Replace('.', ','));
+                return double.Parse(m_FileContent[4].Replace(',', '.'), CultureInfo.InvariantCulture);
             }
             set
             {
@@ -113,7 +113,7 @@ namespace NewDatabaseSupport
         {
             get
             {
-                return Convert.ToDouble(m_FileContent[6].Replace('.', ','));
+                return double.Parse(m_FileContent[6].Replace(',', '.'), CultureInfo.InvariantCulture);
             }
             set
             {
@@ -173,7 +173,7 @@ namespace NewDatabaseSupport
         {
             get
             {
-                return Convert.ToDouble(m_FileContent[12].Replace('.', ','));
+                return double.Parse(m_FileContent[12].Replace(',', '.'), CultureInfo.InvariantCulture);
             }
             set 
             {
@@ -185,7 +185,7 @@ namespace NewDatabaseSupport
         {
             get
             {
-                return Convert.ToDouble(m_FileContent[13].Replace('.', ','));
+                return double.Parse(m_FileContent[13].Replace(',', '.'), CultureInfo.InvariantCulture);
             }
             set 
             {
@@ -197,7 +197,7 @@ namespace NewDatabaseSupport
         {
             get
             {
-                return Convert.ToDouble(m_FileContent[14].Replace('.', ',')); 
+                return double.Parse(m_FileContent[14].Replace(',', '.'), CultureInfo.InvariantCulture); 
             }
             set
             {
@@ -209,7 +209,7 @@ namespace NewDatabaseSupport
         {
             get
             {
-                return Convert.ToDouble(m_FileContent[15].Replace('.', ',')); 
+                return double.Parse(m_FileContent[15].Replace(',', '.'), CultureInfo.InvariantCulture); 
             }
             set
             {
@@ -221,7 +221,7 @@ namespace NewDatabaseSupport
         {
             get
             {
-                return Convert.ToDouble(m_FileContent[16].Replace('.', ','));
+                return double.Parse(m_FileContent[16].Replace(',', '.'), CultureInfo.InvariantCulture);
             }
             set 
             {
@@ -233,7 +233,7 @@ namespace NewDatabaseSupport
         {
             get
             {
-                return Convert.ToDouble(m_FileContent[17].Replace('.', ',')); 
+                return double.Parse(m_FileContent[17].Replace(',', '.'), CultureInfo.InvariantCulture); 
             }
             set 
             {
@@ -245,7 +245,7 @@ namespace NewDatabaseSupport
         {
             get
             {
-                return Convert.ToDouble(m_FileContent[18].Replace('.', ',')); 
+                return double.Parse(m_FileContent[18].Replace(',', '.'), CultureInfo.InvariantCulture); 
             }
             set 
             {
@@ -257,7 +257,7 @@ namespace NewDatabaseSupport
         {
             get
             {
-                return Convert.ToDouble(m_FileContent[19].Replace('.', ',')); 
+                return double.Parse(m_FileContent[19].Replace(',', '.'), CultureInfo.InvariantCulture); 
             }
             set 
             {
@@ -269,7 +269,7 @@ namespace NewDatabaseSupport
         {
             get
             {
-                return Convert.ToDouble(m_FileContent[20].Replace('.', ',')); 
+                return double.Parse(m_FileContent[20].Replace(',', '.'), CultureInfo.InvariantCulture); 
             }
             set 
             {
@@ -281,7 +281,7 @@ namespace NewDatabaseSupport
         {
             get
             {
-                return Convert.ToDouble(m_FileContent[21].Replace('.', ',')); 
+                return double.Parse(m_FileContent[21].Replace(',', '.'), CultureInfo.InvariantCulture); 
             }
             set 
             {
@@ -293,7 +293,7 @@ namespace NewDatabaseSupport
         {
             get
             {
-                return Convert.ToDouble(m_FileContent[22].Replace('.', ',')); 
+                return double.Parse(m_FileContent[22].Replace(',', '.'), CultureInfo.InvariantCulture); 
             }
             set
             {
@@ -305,7 +305,7 @@ namespace NewDatabaseSupport
         {
             get
             {
-                return Convert.ToDouble(m_FileContent[23].Replace('.', ',')); 
+                return double.Parse(m_FileContent[23].Replace(',', '.'), CultureInfo.InvariantCulture); 
             }
             set
             {
@@ -317,7 +317,7 @@ namespace NewDatabaseSupport
         {
             get
             {
-                return Convert.ToDouble(m_FileContent[24].Replace('.', ',')); 
+                return double.Parse(m_FileContent[24].Replace(',', '.'), CultureInfo.InvariantCulture); 
             }
             set 
             {
@@ -364,7 +364,7 @@ namespace NewDatabaseSupport
                 double[] drr_values = new double[10];
                 for (int i = 0; i < 10; i++)
                 {
-                    drr_values[i] = Convert.ToDouble(m_FileContent[26 + NrStdEquipments * 6 + i].Replace('.', ','));
+                    drr_values[i] = double.Parse(m_FileContent[26 + NrStdEquipments * 6 + i].Replace(',', '.'), CultureInfo.InvariantCulture);
                 }
                 return drr_values;
             }
@@ -384,7 +384,7 @@ namespace NewDatabaseSupport
                 double[] cplanes = new double[NrCPlanes];
                 for (int i = 0; i < NrCPlanes; i++)
                 {
-                    cplanes[i] = Convert.ToDouble(m_FileContent[36 + NrStdEquipments * 6 +  i].Replace('.',','));
+                    cplanes[i] = double.Parse(m_FileContent[36 + NrStdEquipments * 6 +  i].Replace(',', '.'), CultureInfo.InvariantCulture);
                 }
                 return cplanes;
             }
@@ -404,7 +404,7 @@ namespace NewDatabaseSupport
                 double[] gangles = new double[NrGAngles];
                 for (int i = 0; i < NrGAngles; i++)
                 {
-                    gangles[i] = Convert.ToDouble(m_FileContent[36 + NrCPlanes + NrStdEquipments * 6 + i].Replace('.',','));
+                    gangles[i] = double.Parse(m_FileContent[36 + NrCPlanes + NrStdEquipments * 6 + i].Replace(',', '.'), CultureInfo.InvariantCulture);
                 }
                 return gangles;
             }
@@ -449,9 +449,13 @@ namespace NewDatabaseSupport
             }
             set
             {
-                for (int i = 0; i < NrGAngles; i++)
+                long index = 36 + NrCPlanes + NrGAngles + NrStdEquipments * 6;
+                for (int i = 0; i < numOfChunks; i++)
                 {
-                    m_FileContent[36 + NrCPlanes + NrStdEquipments * 6] = value[i].ToString();
+                    for (int j = 0; j < NrGAngles; j++)
+                    {
+                        m_FileContent[index++] = value[i][j].ToString();
+                    }
                 }
             }
         }
@@ -607,7 +611,7 @@ namespace NewDatabaseSupport
         void ConvertByte2String()
         {
             ASCIIEncoding encoder = new ASCIIEncoding();
-            m_FileContent = encoder.GetString(m_FileData).Split(new string[] { "\r\n" }, StringSplitOptions.None);
+            m_FileContent = encoder.GetString(m_FileData).Split(new string[] { "\r\n", "\n" }, StringSplitOptions.None);
         }
         #endregion Load Methods
 
@@ -916,7 +920,7 @@ namespace NewDatabaseSupport
             {
                 get 
                 {
-                    return Convert.ToDouble(m_FileData[m_Index * 6 + 31]); 
+                    return double.Parse(m_FileData[m_Index * 6 + 31].Replace(',', '.'), CultureInfo.InvariantCulture); 
                 }
             }
         }
@@ -946,7 +950,7 @@ namespace NewDatabaseSupport
 
             try
             {
-                value = long.Parse(text.Substring(0, text.IndexOfAny(new char[] { ',', '.' })), CultureInfo.InvariantCulture);
+                value = long.Parse(text.Split(new char[] { ',', '.' })[0], CultureInfo.InvariantCulture);
             }
             catch (Exception)
             {
