@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Data.OleDb;
 using System.IO;
+using System.Text;
+using Dial.Data.OleDatabases;
 using PhotometryExport;
 using Structure;
 using Xunit;
@@ -93,6 +96,18 @@ namespace Tests
             Assert.Equal(new[] { "2", "0.1", "0.1", "0.09" }, new ArraySegment<string>(numbers, 6, 4));
             Assert.Equal("18", numbers[12]);
             Assert.Empty(exporter.Errors);
+
+            // an LDT with LF line ends is converted the same
+            byte[] ldt = TestCatalogue.Ldt("Downlight", "DL-100");
+            OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter> parameters = new OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter>();
+            parameters.Add(new OleDatabaseCommandParameter("Content", OleDbType.Binary, Encoding.ASCII.GetBytes(Encoding.ASCII.GetString(ldt).Replace("\r\n", "\n"))));
+            parameters.Add(new OleDatabaseCommandParameter("Old", OleDbType.Binary, ldt));
+            DBA dba = new DBA(m_Path);
+            dba.OpenDBConnection();
+            Assert.Equal(1, dba.ExecuteDBNonQuery("UPDATE FileContent SET BinaryContent = [Content:], CheckSum = 'LF' WHERE BinaryContent = [Old:]", parameters, false));
+            dba.CloseDBConnection();
+            Directory.Delete(m_Target, true);
+            Assert.Contains(" 300.0 120.0 0.0", Export(PhotometryType.IES, out exporter, m_Article.ID));
         }
 
         [Fact]

@@ -372,9 +372,11 @@ namespace PhotometryExport
 
             set
             {
-                for (int i = 0; i < NrGAngles; i++)
+                Int64 lineNumber = 36 + NrCPlanes + NrGAngles + NrStdEquipments * 6;
+                for (int i = 0; i < value.Length; i++)
                 {
-                    _textFileContent[36 + NrCPlanes + NrStdEquipments * 6] = value[i].ToString();
+                    for (int j = 0; j < value[i].Length; j++)
+                        _textFileContent[lineNumber++] = value[i][j].ToString();
                 }
             }
         }
@@ -490,7 +492,7 @@ namespace PhotometryExport
         private void ConvertByte2String()
         {
             var encoding = new ASCIIEncoding();
-            _textFileContent = encoding.GetString(_binaryFileData).Split(new[] { "\r\n" }, StringSplitOptions.None);
+            _textFileContent = encoding.GetString(_binaryFileData).Split(new[] { "\r\n", "\n" }, StringSplitOptions.None);
         }
 
         #endregion
@@ -777,7 +779,8 @@ namespace PhotometryExport
 
             try
             {
-                value = Int64.Parse(text.Substring(0, text.IndexOfAny(new char[] { ',', '.' })), CultureInfo.InvariantCulture);
+                int separator = text.IndexOfAny(new char[] { ',', '.' });
+                value = Int64.Parse(separator < 0 ? text : text.Substring(0, separator), CultureInfo.InvariantCulture);
             }
             catch (Exception)
             {
