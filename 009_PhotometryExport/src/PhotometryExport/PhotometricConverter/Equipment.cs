@@ -63,7 +63,7 @@ namespace PhotometryExport
         {
             get
             {
-                return Convert.ToDouble(_fileData[(_index * 6) + 31]);
+                return Convert.ToDouble(_fileData[(_index * 6) + 31].Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
             }
         }
     }
