@@ -350,7 +350,7 @@ namespace PhotometryExport
                     Directory.CreateDirectory(targetDir);
                 }
             }
-            catch (AccessViolationException ex)
+            catch (Exception ex)
             {
                 this._errors.Add("Not able to create target directory.", ex);
                 return 0;
@@ -668,7 +668,7 @@ namespace PhotometryExport
             {
                 width = -length;
                 length = -length;
-                height = -length;
+                height = width;
                 return;
             }
 
@@ -844,6 +844,7 @@ namespace PhotometryExport
                         continue;
                     }
 
+                    ld = new LampData();
                     if (item.Geometries[0] is Equipment)
                     {
                         ld.Equip = (Equipment)item.Geometries[0];
@@ -1255,11 +1256,11 @@ namespace PhotometryExport
                 if (moreLamps != 0)
                 {
                     data[FixedLdtLines.NumberLamps.GetHashCode()] = moreLamps.ToString("0");
-                    data.InsertRange(FixedLdtLines.NumberLamps.GetHashCode() + 1, subset);
                 }
                 else
                 {
-                    data[FixedLdtLines.NumberLamps.GetHashCode()] = moreLamps.ToString("0");
+                    data[FixedLdtLines.NumberLamps.GetHashCode()] = lightsource.ToString("0");
+                    data.InsertRange(FixedLdtLines.NumberLamps.GetHashCode() + 1, subset);
                 }
             }
 
@@ -1474,12 +1475,11 @@ namespace PhotometryExport
                     }
                 }
 
-                load = lamps[0].Equip.TotalLoad;
-                flux = lamps[0].Lamp.LampData.Flux;
-                lampCounter = lamps[0].Equip.NoLamps;
+                load += currLampData.Equip.TotalLoad;
+                lampCounter += currLampData.Equip.NoLamps;
 
                 hadTwo = true;
-                flux = currLampData.Equip.NoLamps * currLampData.Equip.FluxCorrectionFactor * currLampData.Lamp.LampData.Flux;
+                flux += currLampData.Equip.NoLamps * currLampData.Equip.FluxCorrectionFactor * currLampData.Lamp.LampData.Flux;
             }
 
             if (newlampstuff.Count > 0)
