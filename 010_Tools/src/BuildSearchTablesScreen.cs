@@ -90,7 +90,7 @@ namespace SearchTableWorks
         public bool AlwaysRefill { get; set; }
         protected void m_SearchTableManager_OnFinished(object sender, RunWorkerCompletedEventArgs e)
         {
-            DialogResult = (e.Cancelled) ? DialogResult.Abort : DialogResult.OK;
+            DialogResult = (e.Cancelled || e.Error != null) ? DialogResult.Abort : DialogResult.OK;
             Close();
         }
         protected void ProgressScreen_Shown(object sender, EventArgs e)
