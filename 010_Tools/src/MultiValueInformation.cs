@@ -11,7 +11,7 @@ namespace SearchTableWorks
         public int PrintedItems { get; set; }
         public bool CanBePrinted
         {
-            get { return ((MaxItems <= 0) || (MaxItems < PrintedItems)); }
+            get { return ((MaxItems <= 0) || (PrintedItems < MaxItems)); }
         }
         public MultiValueInformation(ProductParts productPart, SearchCategories searchCategory, string delimiter, int maxPrintedItems)
         {
