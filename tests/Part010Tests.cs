@@ -27,7 +27,7 @@ namespace Tests
             rows.Columns.Add("Id", typeof(int));
             rows.Rows.Add(1, "Article", "Name", "Alpha", null, null, 1);
             rows.Rows.Add(1, "Lamp", "Flux", null, 3000d, null, 11);
-            rows.Rows.Add(1, "Article", "Picture", null, null, 21, 21);
+            rows.Rows.Add(1, "Article", "Picture", null, null, 21, 31);
             rows.Rows.Add(2, "Article", "Name", "Beta", null, null, 2);
             rows.Rows.Add(2, "Lamp", "Flux", null, 3000d, null, 12);
             rows.Rows.Add(2, "Lamp", "Flux", null, 5000d, null, 13);
@@ -61,6 +61,11 @@ namespace Tests
             // an id value is taken when there is neither text nor number
             Assert.Equal("21", info.Rows[1]["Article_Picture"]);
             Assert.Equal(DBNull.Value, info.Rows[0]["Article_Picture"]);
+
+            DataRow first = table.Rows[0];
+            Assert.True(table.Contains(first));
+            Assert.True(table.Remove(first));
+            Assert.Equal(5, table.Rows.Count);
         }
 
         [Fact]

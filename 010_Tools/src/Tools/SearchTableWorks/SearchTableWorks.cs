@@ -22,7 +22,7 @@ namespace SearchTableWorks
         public SearchDataTable(int languageId)
         {
             m_LanguageId = languageId;
-            m_Hashes = new Hashtable();
+            m_Hashes = new Hashtable(StructuralComparisons.StructuralEqualityComparer);
         }
 
         private SearchDataTable()
@@ -141,7 +141,7 @@ namespace SearchTableWorks
             if (m_Hashes.ContainsKey(row.ItemArray))
             {
                 m_Hashes.Remove(row.ItemArray);
-                Remove(row);
+                Rows.Remove(row);
                 return true;
             }
 
@@ -272,7 +272,7 @@ namespace SearchTableWorks
             {
                 case "System.Double":
                     builder.Append("NumericValue = ");
-                    builder.Append(value.ToString());
+                    builder.Append(((double)value).ToString(System.Globalization.CultureInfo.InvariantCulture));
                     sort = "NumericValue ASC";
                     break;
                 case "System.String":
@@ -392,7 +392,7 @@ namespace SearchTableWorks
                         }
                         else
                         {
-                            value = (int)row["Id"];
+                            value = (int)row["IdValue"];
                         }
 
                         entries.Add(new SearchTableEntry(id, m_LanguageId, part, cat, value, parentId));
@@ -653,7 +653,7 @@ namespace SearchTableWorks
                         }
                         else
                         {
-                            newRow[builder.ToString()] = row["Id"];
+                            newRow[builder.ToString()] = row["IdValue"];
                         }
                     }
                     table.Rows.Add(newRow);
