@@ -38,7 +38,9 @@ namespace Structure
         }
         public new void AddRange(IEnumerable<T> collection)
         {
-            foreach (T element in collection)
+            List<T> items = new List<T>(collection);
+            base.AddRange(items);
+            foreach (T element in items)
             {
                 if (ElementAdded != null)
                 {
@@ -47,7 +49,6 @@ namespace Structure
                     ElementAdded((object)this, ev);
                 }
             }
-            base.AddRange(collection);
         }
 
         public new void RemoveAt(int index)
