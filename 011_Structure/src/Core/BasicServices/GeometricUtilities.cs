@@ -678,8 +678,8 @@ namespace Structure
                 double cosPhi = Math.Cos(phi);
 
                 this._elements[0, 0] = cosPhi;
-                this._elements[0, 2] = -sinPhi;
-                this._elements[2, 0] = sinPhi;
+                this._elements[0, 2] = sinPhi;
+                this._elements[2, 0] = -sinPhi;
                 this._elements[2, 2] = cosPhi;
             }
 
@@ -1170,19 +1170,19 @@ namespace Structure
                 switch (plane)
                 {
                     case Planes.YZ:
-                        point.X = 0;
+                        point.X = center.X;
                         point.Y = center.Y + sign2 * h;
                         point.Z = center.Z + sign1 * w;
                         break;
                     case Planes.XZ:
                         point.X = center.X + sign1 * w;
-                        point.Y = 0;
+                        point.Y = center.Y;
                         point.Z = center.Z + sign2 * h;
                         break;
                     case Planes.XY:
                         point.X = center.X + sign1 * w;
                         point.Y = center.Y + sign2 * h;
-                        point.Z = 0;
+                        point.Z = center.Z;
                         break;
                     default:
                         point.X = 0;
