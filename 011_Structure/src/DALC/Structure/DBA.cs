@@ -26,9 +26,13 @@ namespace Structure
         public void DeleteSubNodes(int parentID, bool transaction)
         {
             String sql;
-            if(DBMSType == DatabaseTypes.MSAccess || DBMSType == DatabaseTypes.MSSQL)
+            if(DBMSType == DatabaseTypes.MSAccess)
             {
                 sql = @"DELETE DISTINCTROW Node.* FROM NodeLink INNER JOIN Node ON NodeLink.ChildID = Node.ID WHERE NodeLink.ParentID=[ParentID:]";
+            }
+            else if(DBMSType == DatabaseTypes.MSSQL)
+            {
+                sql = @"DELETE Node FROM NodeLink INNER JOIN Node ON NodeLink.ChildID = Node.ID WHERE NodeLink.ParentID=[ParentID:]";
             }
             else
             {
