@@ -65,6 +65,7 @@ namespace Structure
             {
                 return false;
             }
+            Remove(checkSum);
             if (Limit > 0 && m_CurrentSize + fci.ContentSize > Limit)
             {
                 while (m_CurrentSize + fci.ContentSize > Limit)
