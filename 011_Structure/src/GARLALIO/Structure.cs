@@ -118,7 +118,7 @@ namespace Structure
 			//REMOVE DEAD FILTERS FROM THE TABLE
 			OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter> parameters1 = new OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter>();
 			OleDatabaseCommandParameter informationInfoType = new OleDatabaseCommandParameter("InfoType", OleDbType.Integer, 8);
-			OleDatabaseCommandParameter informationStatus = new OleDatabaseCommandParameter("StatusDeleted", OleDbType.Integer, Convert.ToString((int)(FilterStatus.Deleted)));
+			OleDatabaseCommandParameter informationStatus = new OleDatabaseCommandParameter("StatusDeleted", OleDbType.VarWChar, Convert.ToString((int)(FilterStatus.Deleted)));
 			parameters1.Add(informationInfoType);
 			parameters1.Add(informationStatus);
 
@@ -169,7 +169,7 @@ namespace Structure
 			//REMOVE DEAD MODULES FROM THE TABLE
 			OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter> parameters1 = new OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter>();
 			OleDatabaseCommandParameter informationInfoType = new OleDatabaseCommandParameter("InfoType", OleDbType.Integer, 8);
-			OleDatabaseCommandParameter informationStatus = new OleDatabaseCommandParameter("StatusDeleted", OleDbType.Integer, Convert.ToString((int)(FilterStatus.Deleted)));
+			OleDatabaseCommandParameter informationStatus = new OleDatabaseCommandParameter("StatusDeleted", OleDbType.VarWChar, Convert.ToString((int)(FilterStatus.Deleted)));
 			parameters1.Add(informationInfoType);
 			parameters1.Add(informationStatus);
 
@@ -251,7 +251,7 @@ namespace Structure
 			//REMOVE DEAD LAMP FROM THE TABLE!
 			OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter> parameters1 = new OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter>();
 			OleDatabaseCommandParameter informationInfoType = new OleDatabaseCommandParameter("InfoType", OleDbType.Integer, 8);
-			OleDatabaseCommandParameter informationStatus = new OleDatabaseCommandParameter("StatusDeleted", OleDbType.Integer, Convert.ToString((int)(FilterStatus.Deleted)));
+			OleDatabaseCommandParameter informationStatus = new OleDatabaseCommandParameter("StatusDeleted", OleDbType.VarWChar, Convert.ToString((int)(FilterStatus.Deleted)));
 			parameters1.Add(informationInfoType);
 			parameters1.Add(informationStatus);
 
