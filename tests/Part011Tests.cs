@@ -225,6 +225,8 @@ namespace Tests
 
                 upDown.UpDownType = UpDownType.UseDefaultValue;
                 upDown.Value = 12;
+                Assert.Equal(12m, upDown.Value);
+                upDown.Value = 400;
                 Assert.Equal(90m, upDown.Value);
 
                 upDown.Maximum = 45;

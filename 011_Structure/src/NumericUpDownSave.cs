@@ -40,7 +40,10 @@ namespace Structure
                 }
                 else if (UpDownType == UpDownType.UseDefaultValue)
                 {
-                    base.Value = m_DefaultValue;
+                    if (value <= base.Maximum && value >= base.Minimum)
+                    { base.Value = value; }
+                    else
+                    { base.Value = m_DefaultValue; }
                 }
             }
         }
