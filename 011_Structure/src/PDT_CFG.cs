@@ -222,6 +222,14 @@ namespace Structure
                 case "File":
                     // a file never has a child
                     return false;
+                case "FileCombi":
+                    switch (childType)
+                    {
+                        case "File":
+                            return true;
+                        default:
+                            return false;
+                    }
                 case "Language":
                     switch (childType)
                     {
