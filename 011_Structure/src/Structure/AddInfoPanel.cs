@@ -1874,6 +1874,7 @@ namespace Structure
                 currDict[langID].FileCategory = 5;
                 currDict[langID].LanguageID = langID;
                 currDict[langID].InternalName = ((TextBox)sender).Name.Replace("txt", string.Empty); 
+                currDict[langID].VolatileTag = true;
             }
             catch
             {
@@ -1917,6 +1918,7 @@ namespace Structure
                 currDict[langID].FileCategory = 1;
                 currDict[langID].LanguageID = langID;
                 currDict[langID].InternalName = ((TextBox)sender).Name.Replace("txt", string.Empty);
+                currDict[langID].VolatileTag = true;
 
                 long maxSize = (long)ToolSettingsAccess.GetSessionOption("MaximumPictureSize");
                 long minQuality = (long)ToolSettingsAccess.GetSessionOption("MinimumPictureQuality");
