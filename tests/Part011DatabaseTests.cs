@@ -176,6 +176,10 @@ namespace Tests
             Assert.Equal(650, read.LampData.Flux);
             Assert.Equal(0.9, Assert.Single(read.LampMFs).LumenMaintenanceFactor);
             Assert.Equal("Spot lamp.ldt", read.PhotometryFile.FileName);
+
+            // lamp data that is not stored yet is stored with the lamp
+            lamp.LampData.ID = m_Dba.GetNextFreeID("LampData", false);
+            Assert.Equal(lampID, m_Dba.SaveLamp(lamp, false));
             Assert.Empty(m_Failures);
         }
 

@@ -358,7 +358,10 @@ namespace Structure
 						{
 							this.SaveLampData(lamp.LampData);
 						}
-						throw new ReferenceNotFoundException("LampData not found!");
+						else
+						{
+							throw new ReferenceNotFoundException("LampData not found!");
+						}
 					}
 					if (!this.CheckLinkInDB(lamp.ID, TableNames.Node, lamp.LampData.ID, TableNames.LampData, true))
 					{
