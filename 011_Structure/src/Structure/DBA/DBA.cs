@@ -20,7 +20,7 @@ namespace Structure
             OleDatabaseCommandParameter infoId = new OleDatabaseCommandParameter("InfoTypeID", OleDbType.Integer, info.InformationTypeID);
             OleDatabaseCommandParameter dialDefined = new OleDatabaseCommandParameter("DialDefined", OleDbType.Integer, info.DialDefined);
             OleDatabaseCommandParameter content = new OleDatabaseCommandParameter("Content", OleDbType.VarWChar, info.Content);
-            OleDatabaseCommandParameter numericContent = new OleDatabaseCommandParameter("NumericContent", OleDbType.VarWChar, info.NumericContent);
+            OleDatabaseCommandParameter numericContent = new OleDatabaseCommandParameter("NumericContent", OleDbType.Double, info.NumericContent);
             queryValues.Add(infoId);
             queryValues.Add(dialDefined);
             queryValues.Add(content);
