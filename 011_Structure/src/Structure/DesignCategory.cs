@@ -40,13 +40,13 @@ namespace Structure
                     tempLDI.Content = name;
                     break;
                      }
-                //different language - create a new tempLDI
+                //different language - store it as a translation of tempLDI
                 LDI.Content = name;
                 LDI.ID = tempID;
                 LDI.DialDefined = 1;
                 LDI.InformationTypeID = (int)LanguageDependentInfoTypes.Name;
                 LDI.LangID = langID;
-                this.m_LangDepInfos.Add(LDI);
+                tempLDI.Translations[langID] = name;
                 break;
              }
           }
