@@ -69,7 +69,15 @@ namespace Structure
                     if (Files[a].NodeSubType == (int)NodeSubTypes.Photometry)
                     {
                         found = true;
-                        Files[a] = value;
+                        if (value == null)
+                        {
+                            Files.RemoveAt(a);
+                        }
+                        else
+                        {
+                            value.NodeSubType = (int)NodeSubTypes.Photometry;
+                            Files[a] = value;
+                        }
                         break;
                     }
                 }
@@ -150,7 +158,7 @@ namespace Structure
         /// </summary>
         public double FluxCorrectionFactor
         {
-            get { return m_PhotoData.FluxCorrectionFactor; }
+            get { TestAndCreatePhotoData(); return m_PhotoData.FluxCorrectionFactor; }
             set
             {
                 TestAndCreatePhotoData();
@@ -163,7 +171,7 @@ namespace Structure
         /// </summary>
         public int LDTInsertionSide
         {
-            get { return m_PhotoData.LDTInsertionSide; }
+            get { TestAndCreatePhotoData(); return m_PhotoData.LDTInsertionSide; }
             set
             {
                 TestAndCreatePhotoData();
@@ -176,7 +184,7 @@ namespace Structure
         /// </summary>
         public int LumDistType
         {
-            get { return m_PhotoData.LumDistType; }
+            get { TestAndCreatePhotoData(); return m_PhotoData.LumDistType; }
             set
             {
                 TestAndCreatePhotoData();
@@ -189,7 +197,7 @@ namespace Structure
         /// </summary>
         public double DimValue
         {
-            get { return m_PhotoData.DimValue; }
+            get { TestAndCreatePhotoData(); return m_PhotoData.DimValue; }
             set
             {
                 TestAndCreatePhotoData();
@@ -202,7 +210,7 @@ namespace Structure
         /// </summary>
         public bool Emergency
         {
-            get { return m_PhotoData.Emergency; }
+            get { TestAndCreatePhotoData(); return m_PhotoData.Emergency; }
             set
             {
                 TestAndCreatePhotoData();
@@ -215,7 +223,7 @@ namespace Structure
         /// </summary>
         public int CIELightEmittingObjTypeID
         {
-            get { return m_PhotoData.CIELightEmittingObjTypeID; }
+            get { TestAndCreatePhotoData(); return m_PhotoData.CIELightEmittingObjTypeID; }
             set
             {
                 TestAndCreatePhotoData();
@@ -228,7 +236,7 @@ namespace Structure
         /// </summary>
         public double ParasiticPower
         {
-            get { return m_PhotoData.ParasiticPower; }
+            get { TestAndCreatePhotoData(); return m_PhotoData.ParasiticPower; }
             set
             {
                 TestAndCreatePhotoData();
@@ -241,7 +249,7 @@ namespace Structure
         /// </summary>
         public bool LampCanOverridePhotometry
         {
-            get { return m_PhotoData.LampCanOverridePhotometry; }
+            get { TestAndCreatePhotoData(); return m_PhotoData.LampCanOverridePhotometry; }
             set
             {
                 TestAndCreatePhotoData();
@@ -254,7 +262,7 @@ namespace Structure
         /// </summary>
         public int LampUpdateFlag
         {
-            get { return m_PhotoData.LampUpdateFlag; }
+            get { TestAndCreatePhotoData(); return m_PhotoData.LampUpdateFlag; }
             set
             {
                 TestAndCreatePhotoData();
@@ -267,7 +275,7 @@ namespace Structure
         /// </summary>
         public double HeightC0
         {
-            get { return m_CHeights.HeightC0; }
+            get { TestAndCreateCHeightsData(); return m_CHeights.HeightC0; }
             set
             {
                 TestAndCreateCHeightsData();
@@ -280,7 +288,7 @@ namespace Structure
         /// </summary>
         public double HeightC90
         {
-            get { return m_CHeights.HeightC90; }
+            get { TestAndCreateCHeightsData(); return m_CHeights.HeightC90; }
             set
             {
                 TestAndCreateCHeightsData();
@@ -293,7 +301,7 @@ namespace Structure
         /// </summary>
         public double HeightC180
         {
-            get { return m_CHeights.HeightC180; }
+            get { TestAndCreateCHeightsData(); return m_CHeights.HeightC180; }
             set
             {
                 TestAndCreateCHeightsData();
@@ -306,7 +314,7 @@ namespace Structure
         /// </summary>
         public double HeightC270
         {
-            get { return m_CHeights.HeightC270; }
+            get { TestAndCreateCHeightsData(); return m_CHeights.HeightC270; }
             set
             {
                 TestAndCreateCHeightsData();
