@@ -27,6 +27,8 @@ namespace Structure
                 {
                     if (this.Files[i] != null && this.Files[i].NodeSubType == (int)NodeSubTypes.PictureProduct)
                     {
+                        if (value != null)
+                            value.NodeSubType = (int)NodeSubTypes.PictureProduct;
                         this.Files[i] = value;
                         found = true;
                         break;
