@@ -30,11 +30,11 @@ namespace Structure
         {
             this.NodeType = (int)NodeTypes.Mounting;
         }
-        public MountingType(int mountingTypeID)
+        public MountingType(int mountingTypeID) : this()
         {
             m_MountingTypeID = mountingTypeID;
         }
-        public MountingType(int mountingTypeID, double defaultDistance, double mountingHeight)
+        public MountingType(int mountingTypeID, double defaultDistance, double mountingHeight) : this()
         {
             m_MountingTypeID = mountingTypeID;
             m_MountingHeight = mountingHeight;
