@@ -35,7 +35,7 @@ namespace Structure
                     File photometry = GetLEOPhotometry(leo);
                     if (photometry == null || photometry.BinaryContent == null)
                     {
-                        throw new ArgumentException("No photometry found for LEO " + leo.LightEmittingSurface.ID);
+                        throw new ArgumentException(leo.LightEmittingSurface != null ? "No photometry found for LEO " + leo.LightEmittingSurface.ID : "No photometry found for LEO");
                     }
 
                     LightEmittingObj uldLeo = new LightEmittingObjClass();
