@@ -120,7 +120,7 @@ namespace Structure
                 rotatable = new OleDatabaseCommandParameter("Rotatable", OleDbType.Boolean, geoData.Rotatable);
                 cmdParams.Add(ID); cmdParams.Add(geometryTypeID); cmdParams.Add(shape2DID); cmdParams.Add(shape3DID); cmdParams.Add(sizeX); cmdParams.Add(sizeY);
                 cmdParams.Add(sizeZ); cmdParams.Add(color); cmdParams.Add(includedInMeasurement); cmdParams.Add(rotatable);
-                if( ExecuteDBNonQuery(@"INSERT INTO Geometry (ID, GeometryTypeID, Shape2DID, Shape3DID, SizeX, SizeY, SizeZ, Color, IncludedInMeasurement, Rotatable) VALUES ([ID:], [GeometryTypeID:], [Shape2DID:], [Shape3DID:], [SizeX:], [SizeY:], [SizeZ:], [Color:], [IncludedInMeasurement:], [Rotatable:])", cmdParams, true) != 1 ) 
+                if( ExecuteDBNonQuery(@"INSERT INTO Geometry (ID, GeometryTypeID, Shape2DID, Shape3DID, SizeX, SizeY, SizeZ, Color, IncludedInMeasurement, Rotatable) VALUES ([ID:], [GeometryTypeID:], [Shape2DID:], [Shape3DID:], [SizeX:], [SizeY:], [SizeZ:], [Color:], [IncludedInMeasurement:], [Rotatable:])", cmdParams, transaction) != 1 ) 
 				{
 					throw new Exception();
 				}
