@@ -492,6 +492,7 @@ namespace Structure
         private HierarchyItemNode GetHierarchyItemInfoNode(int hierarchyItemNodeID, bool transaction)
         {
             HierarchyItemNode infoNode = new HierarchyItemNode();
+            infoNode.ID = hierarchyItemNodeID;
             infoNode.Infos = GetInformationList(hierarchyItemNodeID, transaction);
             infoNode.LangDepInfos = GetLanguageDependentInformationList(hierarchyItemNodeID, 0, transaction);
             infoNode.Files = GetFileListUsingCache(hierarchyItemNodeID, transaction);
