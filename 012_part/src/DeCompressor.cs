@@ -101,17 +101,23 @@ namespace ZipDeCompressor
             listBytes = new List<byte[]>();
             if (OpenInStream(sourceFileName))
             {
-                ZipEntry ze;
-                while ((ze = _zipInStream.GetNextEntry()) != null)
+                try
                 {
-                    Byte[] bytes;
-                    if (ReadEntry(ze, out bytes))
+                    ZipEntry ze;
+                    while ((ze = _zipInStream.GetNextEntry()) != null)
                     {
-                        listBytes.Add(bytes);
+                        Byte[] bytes;
+                        if (ReadEntry(ze, out bytes))
+                        {
+                            listBytes.Add(bytes);
+                        }
                     }
+                    result = true;
                 }
-                result = true;
-                CloseInStream();
+                finally
+                {
+                    CloseInStream();
+                }
             }
             return result;
         }
