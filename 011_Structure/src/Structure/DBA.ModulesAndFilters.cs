@@ -29,32 +29,32 @@ namespace Structure
 		public int SavePhotometryData( PhotometryData photoData, bool transaction ) 
 		{
 			OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter> cmdParams;
-			OleDatabaseCommandParameter posX,posY,posZ,rotX,rotY,rotZ,lumDistTypeID,dimValue,emergency,CIELightEmittingObjTypeID,lampCanOverridePhotometry;
-			OleDatabaseCommandParameter parasiticPower, fluxCorrectionFactor, lampUpdateFlag, lampID, ldtInsertionSide;
+			OleDatabaseCommandParameter id,posX,posY,posZ,rotX,rotY,rotZ,lumDistTypeID,dimValue,emergency,fluxCorrectionFactor;
+			OleDatabaseCommandParameter CIELightEmittingObjTypeID, parasiticPower, lampCanOverridePhotometry, ldtInsertionSide, lampUpdateFlag;
 
 			if( photoData.ID == -1 ) 
 			{
 				photoData.ID = GetNextFreeID("PhotometryData", transaction);
                 cmdParams = new OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter>();
-                posX = new OleDatabaseCommandParameter("ID", OleDbType.Integer, photoData.ID);
-                posY = new OleDatabaseCommandParameter("PosX", OleDbType.Double, photoData.PosX);
-                posZ = new OleDatabaseCommandParameter("PosY", OleDbType.Double, photoData.PosY);
-                rotX = new OleDatabaseCommandParameter("PosZ", OleDbType.Double, photoData.PosZ);
-                rotY = new OleDatabaseCommandParameter("RotX", OleDbType.Double, photoData.RotX);
-                rotZ = new OleDatabaseCommandParameter("RotY", OleDbType.Double, photoData.RotY);
-                lumDistTypeID = new OleDatabaseCommandParameter("RotZ", OleDbType.Double, photoData.RotZ);
-                dimValue = new OleDatabaseCommandParameter("LumDistTypeID", OleDbType.Integer, photoData.LumDistType);
-                emergency = new OleDatabaseCommandParameter("DimValue", OleDbType.Double, photoData.DimValue);
-                CIELightEmittingObjTypeID = new OleDatabaseCommandParameter("Emergency", OleDbType.Boolean, photoData.Emergency);
-                parasiticPower = new OleDatabaseCommandParameter("CIELightEmittingObjTypeID", OleDbType.Integer, photoData.CIELightEmittingObjTypeID);
-                fluxCorrectionFactor = new OleDatabaseCommandParameter("ParasiticPower", OleDbType.Double, photoData.ParasiticPower);
-                lampCanOverridePhotometry = new OleDatabaseCommandParameter("FluxCorrectionFactor", OleDbType.Double, photoData.FluxCorrectionFactor);
-                lampUpdateFlag = new OleDatabaseCommandParameter("LampCanOverridePhotometry", OleDbType.Boolean, photoData.LampCanOverridePhotometry);
-                ldtInsertionSide = new OleDatabaseCommandParameter("LampUpdateFlag", OleDbType.Integer, photoData.LampUpdateFlag);
-                lampID = new OleDatabaseCommandParameter("LDTInsertionSide", OleDbType.Integer, photoData.LDTInsertionSide);
-                cmdParams.Add(posX); cmdParams.Add(posY); cmdParams.Add(posZ); cmdParams.Add(rotX); cmdParams.Add(rotY); cmdParams.Add(rotZ); cmdParams.Add(lumDistTypeID);
-                cmdParams.Add(dimValue); cmdParams.Add(emergency); cmdParams.Add(CIELightEmittingObjTypeID); cmdParams.Add(parasiticPower); cmdParams.Add(fluxCorrectionFactor);
-                cmdParams.Add(lampCanOverridePhotometry); cmdParams.Add(lampUpdateFlag); cmdParams.Add(ldtInsertionSide); cmdParams.Add(lampID);
+                id = new OleDatabaseCommandParameter("ID", OleDbType.Integer, photoData.ID);
+                posX = new OleDatabaseCommandParameter("PosX", OleDbType.Double, photoData.PosX);
+                posY = new OleDatabaseCommandParameter("PosY", OleDbType.Double, photoData.PosY);
+                posZ = new OleDatabaseCommandParameter("PosZ", OleDbType.Double, photoData.PosZ);
+                rotX = new OleDatabaseCommandParameter("RotX", OleDbType.Double, photoData.RotX);
+                rotY = new OleDatabaseCommandParameter("RotY", OleDbType.Double, photoData.RotY);
+                rotZ = new OleDatabaseCommandParameter("RotZ", OleDbType.Double, photoData.RotZ);
+                lumDistTypeID = new OleDatabaseCommandParameter("LumDistTypeID", OleDbType.Integer, photoData.LumDistType);
+                dimValue = new OleDatabaseCommandParameter("DimValue", OleDbType.Double, photoData.DimValue);
+                emergency = new OleDatabaseCommandParameter("Emergency", OleDbType.Boolean, photoData.Emergency);
+                CIELightEmittingObjTypeID = new OleDatabaseCommandParameter("CIELightEmittingObjTypeID", OleDbType.Integer, photoData.CIELightEmittingObjTypeID);
+                parasiticPower = new OleDatabaseCommandParameter("ParasiticPower", OleDbType.Double, photoData.ParasiticPower);
+                fluxCorrectionFactor = new OleDatabaseCommandParameter("FluxCorrectionFactor", OleDbType.Double, photoData.FluxCorrectionFactor);
+                lampCanOverridePhotometry = new OleDatabaseCommandParameter("LampCanOverridePhotometry", OleDbType.Boolean, photoData.LampCanOverridePhotometry);
+                lampUpdateFlag = new OleDatabaseCommandParameter("LampUpdateFlag", OleDbType.Integer, photoData.LampUpdateFlag);
+                ldtInsertionSide = new OleDatabaseCommandParameter("LDTInsertionSide", OleDbType.Integer, photoData.LDTInsertionSide);
+                cmdParams.Add(id); cmdParams.Add(posX); cmdParams.Add(posY); cmdParams.Add(posZ); cmdParams.Add(rotX); cmdParams.Add(rotY); cmdParams.Add(rotZ);
+                cmdParams.Add(lumDistTypeID); cmdParams.Add(dimValue); cmdParams.Add(emergency); cmdParams.Add(CIELightEmittingObjTypeID); cmdParams.Add(parasiticPower);
+                cmdParams.Add(fluxCorrectionFactor); cmdParams.Add(lampCanOverridePhotometry); cmdParams.Add(lampUpdateFlag); cmdParams.Add(ldtInsertionSide);
                 if( ExecuteDBNonQuery(@"INSERT INTO PhotometryData (ID, PosX, PosY, PosZ, RotX, RotY, RotZ, LumDistTypeID, DimValue, Emergency, CIELightEmittingObjTypeID, ParasiticPower, FluxCorrectionFactor, LampCanOverridePhotometry, LampUpdateFlag, LDTInsertionSide) 
                                 VALUES ([ID:], [PosX:], [PosY:], [PosZ:], [RotX:], [RotY:], [RotZ:], [LumDistTypeID:], [DimValue:], [Emergency:], [CIELightEmittingObjTypeID:], [ParasiticPower:], [FluxCorrectionFactor:], [LampCanOverridePhotometry:], [LampUpdateFlag:], [LDTInsertionSide:])", cmdParams, transaction) != 1 )
 				{
@@ -127,18 +127,18 @@ namespace Structure
 				return geoData.ID;
 			}
             OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter> cmdP = new OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter>();
-            OleDatabaseCommandParameter geometryTypiD = new OleDatabaseCommandParameter("GeometryTypeID", OleDbType.Integer, geoData.GeometryTypeID);
-            OleDatabaseCommandParameter shape2DiD = new OleDatabaseCommandParameter("Shape2DID", OleDbType.Integer, geoData.Shape2D);
-            OleDatabaseCommandParameter shape3DiD = new OleDatabaseCommandParameter("Shape3DID", OleDbType.Integer, geoData.Shape3D);
-            OleDatabaseCommandParameter sizeXX = new OleDatabaseCommandParameter("SizeX", OleDbType.Double, geoData.SizeX);
-            OleDatabaseCommandParameter sizeYY = new OleDatabaseCommandParameter("SizeY", OleDbType.Double, geoData.SizeY);
-            OleDatabaseCommandParameter sizeZZ = new OleDatabaseCommandParameter("SizeZ", OleDbType.Double, geoData.SizeZ);
-            OleDatabaseCommandParameter colol = new OleDatabaseCommandParameter("Color", OleDbType.Integer, geoData.Color);
-            OleDatabaseCommandParameter includeodInMeasurement = new OleDatabaseCommandParameter("IncludedInMeasurement", OleDbType.Boolean, geoData.IncludedInMeasurement);
-            OleDatabaseCommandParameter rotatablbe = new OleDatabaseCommandParameter("Rotatable", OleDbType.Boolean, geoData.Rotatable);
-            OleDatabaseCommandParameter iid = new OleDatabaseCommandParameter("ID", OleDbType.Integer, geoData.ID);
-            cmdP.Add(geometryTypiD); cmdP.Add(shape2DiD); cmdP.Add(shape3DiD); cmdP.Add(sizeXX); cmdP.Add(sizeYY); cmdP.Add(sizeZZ);
-            cmdP.Add(colol); cmdP.Add(includeodInMeasurement); cmdP.Add(rotatablbe); cmdP.Add(iid);
+            OleDatabaseCommandParameter geometryTypeIdParam = new OleDatabaseCommandParameter("GeometryTypeID", OleDbType.Integer, geoData.GeometryTypeID);
+            OleDatabaseCommandParameter shape2DParam = new OleDatabaseCommandParameter("Shape2DID", OleDbType.Integer, geoData.Shape2D);
+            OleDatabaseCommandParameter shape3DParam = new OleDatabaseCommandParameter("Shape3DID", OleDbType.Integer, geoData.Shape3D);
+            OleDatabaseCommandParameter sizeXParam = new OleDatabaseCommandParameter("SizeX", OleDbType.Double, geoData.SizeX);
+            OleDatabaseCommandParameter sizeYParam = new OleDatabaseCommandParameter("SizeY", OleDbType.Double, geoData.SizeY);
+            OleDatabaseCommandParameter sizeZParam = new OleDatabaseCommandParameter("SizeZ", OleDbType.Double, geoData.SizeZ);
+            OleDatabaseCommandParameter colorParam = new OleDatabaseCommandParameter("Color", OleDbType.Integer, geoData.Color);
+            OleDatabaseCommandParameter includedInMeasurementParam = new OleDatabaseCommandParameter("IncludedInMeasurement", OleDbType.Boolean, geoData.IncludedInMeasurement);
+            OleDatabaseCommandParameter rotatableParam = new OleDatabaseCommandParameter("Rotatable", OleDbType.Boolean, geoData.Rotatable);
+            OleDatabaseCommandParameter idParam = new OleDatabaseCommandParameter("ID", OleDbType.Integer, geoData.ID);
+            cmdP.Add(geometryTypeIdParam); cmdP.Add(shape2DParam); cmdP.Add(shape3DParam); cmdP.Add(sizeXParam); cmdP.Add(sizeYParam); cmdP.Add(sizeZParam);
+            cmdP.Add(colorParam); cmdP.Add(includedInMeasurementParam); cmdP.Add(rotatableParam); cmdP.Add(idParam);
             if( ExecuteDBNonQuery(@"UPDATE Geometry SET GeometryTypeID=[GeometryTypeID:], Shape2DID=[Shape2DID:], Shape3DID=[Shape3DID:], SizeX=[SizeX:], SizeY=[SizeY:], SizeZ=[SizeZ:], Color=[Color:], IncludedInMeasurement=[IncludedInMeasurement:], Rotatable=[Rotatable:] WHERE ID=[ID:]", cmdP, transaction) != 1 ) 
 			{
 				throw new Exception("Update Article-Information failed");
