@@ -548,12 +548,12 @@ namespace Structure
         }
         int infoTypeID = Convert.ToInt32(table.Rows[i]["InformationTypeID"]);
         string content = (string)(table.Rows[i]["Content"]);
-        double nconmtent = Convert.ToDouble(table.Rows[i]["NumericContent"]);
+        double numericContent = Convert.ToDouble(table.Rows[i]["NumericContent"]);
         Information info = new Information(content);
         info.ID = id;
         info.InformationTypeID = infoTypeID;
         info.DialDefined = dial;
-        info.NumericContent = nconmtent;
+        info.NumericContent = numericContent;
         NumberedObject no = new NumberedObject();
         no.SortNo = sortNo;
         no.Content = info;
@@ -583,12 +583,12 @@ namespace Structure
         int dial = Convert.ToInt32(table.Rows[i]["DialDefined"]);
         int infoTypeID = Convert.ToInt32(table.Rows[i]["InformationTypeID"]);
         string content = (string)(table.Rows[i]["Content"]);
-        double nconmtent = Convert.ToDouble(table.Rows[i]["NumericContent"]);
+        double numericContent = Convert.ToDouble(table.Rows[i]["NumericContent"]);
         Information info = new Information(content);
         info.ID = id;
         info.InformationTypeID = infoTypeID;
         info.DialDefined = dial;
-        info.NumericContent = nconmtent;
+        info.NumericContent = numericContent;
         ret.Add(info);
       }
       return ret;
