@@ -458,8 +458,8 @@ HAVING (((Information.DialDefined)=1) AND ((Information.InformationTypeID)=[Info
 FROM Information INNER JOIN (Node INNER JOIN InformationLink ON Node.ID = InformationLink.ParentID) ON Information.ID = InformationLink.ChildID
 WHERE (((Information.ID)=[ID:]));";
                     parameterList = new OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter>();
-                    OleDatabaseCommandParameter demoSubTypeID = new OleDatabaseCommandParameter("ID", OleDbType.Integer, id);
-                    parameterList.Add(demoSubTypeID);
+                    OleDatabaseCommandParameter infoIDParam = new OleDatabaseCommandParameter("ID", OleDbType.Integer, id);
+                    parameterList.Add(infoIDParam);
                     db = ExecuteDBQuery(command, parameterList, transaction);
                     List<int> nodeIDs = new List<int>();
 

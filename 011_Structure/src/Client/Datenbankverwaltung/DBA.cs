@@ -249,10 +249,10 @@ namespace Structure
                     OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter> commandParameter = new OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter>();
                     OleDatabaseCommandParameter id = new OleDatabaseCommandParameter("ID", OleDbType.Integer, file.FileNameID);
                     OleDatabaseCommandParameter title = new OleDatabaseCommandParameter("BinaryContent", OleDbType.VarWChar, file.FileName);
-                    OleDatabaseCommandParameter checksum = new OleDatabaseCommandParameter("CheckSum", OleDbType.VarWChar, file.FileContentID);
+                    OleDatabaseCommandParameter fileContentID = new OleDatabaseCommandParameter("CheckSum", OleDbType.VarWChar, file.FileContentID);
                     commandParameter.Add(id);
                     commandParameter.Add(title);
-                    commandParameter.Add(checksum);
+                    commandParameter.Add(fileContentID);
                     if (this.ExecuteDBNonQuery("INSERT INTO FileName (ID, Label, FileContentID) VALUES ([ID:], [BinaryContent:], [CheckSum:])", commandParameter, transaction) != 1)
                     {
                         throw new Exception();
@@ -338,10 +338,10 @@ namespace Structure
                 OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter> commandParameter = new OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter>();
                 OleDatabaseCommandParameter id = new OleDatabaseCommandParameter("ID", OleDbType.Integer, file.FileNameID);
                 OleDatabaseCommandParameter title = new OleDatabaseCommandParameter("BinaryContent", OleDbType.VarWChar, file.FileName);
-                OleDatabaseCommandParameter checksum = new OleDatabaseCommandParameter("CheckSum", OleDbType.VarWChar, file.FileContentID);
+                OleDatabaseCommandParameter fileContentID = new OleDatabaseCommandParameter("CheckSum", OleDbType.VarWChar, file.FileContentID);
                 commandParameter.Add(id);
                 commandParameter.Add(title);
-                commandParameter.Add(checksum);
+                commandParameter.Add(fileContentID);
                 if (this.ExecuteDBNonQuery("INSERT INTO FileName (ID, Label, FileContentID) VALUES ([ID:], [BinaryContent:], [CheckSum:])", commandParameter, transaction) != 1)
                 {
                     throw new Exception();

@@ -63,8 +63,8 @@ namespace Structure {
             int fileContentID = -1;
 
             OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter> paras = new OleDatabaseCommandParameterCollection<OleDatabaseCommandParameter>();
-            OleDatabaseCommandParameter nodeIDPara = new OleDatabaseCommandParameter("CheckSum", OleDbType.VarWChar, file.Checksum);
-            paras.Add(nodeIDPara);
+            OleDatabaseCommandParameter checkSumPara = new OleDatabaseCommandParameter("CheckSum", OleDbType.VarWChar, file.Checksum);
+            paras.Add(checkSumPara);
 
             string sqlCommand = "SELECT ID FROM FileContent WHERE CheckSum=[CheckSum:]";
             DataTable table = ExecuteDBQuery(sqlCommand, paras, transaction);
