@@ -156,7 +156,7 @@ namespace Structure
 
             foreach (File file in luminairePart.Files)
             {
-                if (file != null && file.NodeSubType == 28 && file.FileCategory == 5) //PDF
+                if (file != null && file.NodeSubType == (int)NodeSubTypes.AdditionalInfo && file.FileCategory == (int)FileCategories.PDF) //PDF
                 {
                     if (file.InternalName == "PDF1" && !m_LangDepPDF1.ContainsKey(file.LanguageID))
                     {
@@ -189,7 +189,7 @@ namespace Structure
                             txtPDF5.Text = file.FileName;
                     }
                 }
-                if (file != null && file.NodeSubType == 28 && file.FileCategory == 1) //Picture
+                if (file != null && file.NodeSubType == (int)NodeSubTypes.AdditionalInfo && file.FileCategory == (int)FileCategories.Picture) //Picture
                 {
                     if (file.InternalName == "Pic1" && !m_LangDepPic1.ContainsKey(file.LanguageID))
                     {
@@ -651,10 +651,10 @@ namespace Structure
                     m_LangDepPDF1[langID].BinaryContent = DB.GetFileContentUsingFileCache(fileID, false);
                     DB.CloseDBConnection();
                     m_LangDepPDF1[langID].VolatileTag = true;
-                    m_LangDepPDF1[langID].NodeType = 5;
-                    m_LangDepPDF1[langID].NodeSubType = 28;
+                    m_LangDepPDF1[langID].NodeType = (int)NodeTypes.File;
+                    m_LangDepPDF1[langID].NodeSubType = (int)NodeSubTypes.AdditionalInfo;
                     m_LangDepPDF1[langID].FileName = ((Item)cmbPDF1.SelectedItem).Value;
-                    m_LangDepPDF1[langID].FileCategory = 5;
+                    m_LangDepPDF1[langID].FileCategory = (int)FileCategories.PDF;
                     m_LangDepPDF1[langID].LanguageID = langID;
                     m_LangDepPDF1[langID].InternalName = "PDF1";
                 }
@@ -688,10 +688,10 @@ namespace Structure
                     m_LangDepPDF2[langID].BinaryContent = DB.GetFileContentUsingFileCache(fileID, false);
                     DB.CloseDBConnection();
                     m_LangDepPDF2[langID].VolatileTag = true;
-                    m_LangDepPDF2[langID].NodeType = 5;
-                    m_LangDepPDF2[langID].NodeSubType = 28;
+                    m_LangDepPDF2[langID].NodeType = (int)NodeTypes.File;
+                    m_LangDepPDF2[langID].NodeSubType = (int)NodeSubTypes.AdditionalInfo;
                     m_LangDepPDF2[langID].FileName = ((Item)cmbPDF2.SelectedItem).Value;
-                    m_LangDepPDF2[langID].FileCategory = 5;
+                    m_LangDepPDF2[langID].FileCategory = (int)FileCategories.PDF;
                     m_LangDepPDF2[langID].LanguageID = langID;
                     m_LangDepPDF2[langID].InternalName = "PDF2";
                 }
@@ -725,10 +725,10 @@ namespace Structure
                     m_LangDepPDF3[langID].BinaryContent = DB.GetFileContentUsingFileCache(fileID, false);
                     DB.CloseDBConnection();
                     m_LangDepPDF3[langID].VolatileTag = true;
-                    m_LangDepPDF3[langID].NodeType = 5;
-                    m_LangDepPDF3[langID].NodeSubType = 28;
+                    m_LangDepPDF3[langID].NodeType = (int)NodeTypes.File;
+                    m_LangDepPDF3[langID].NodeSubType = (int)NodeSubTypes.AdditionalInfo;
                     m_LangDepPDF3[langID].FileName = ((Item)cmbPDF3.SelectedItem).Value;
-                    m_LangDepPDF3[langID].FileCategory = 5;
+                    m_LangDepPDF3[langID].FileCategory = (int)FileCategories.PDF;
                     m_LangDepPDF3[langID].LanguageID = langID;
                     m_LangDepPDF3[langID].InternalName = "PDF3";
                 }
@@ -762,10 +762,10 @@ namespace Structure
                     m_LangDepPDF4[langID].BinaryContent = DB.GetFileContentUsingFileCache(fileID, false);
                     DB.CloseDBConnection();
                     m_LangDepPDF4[langID].VolatileTag = true;
-                    m_LangDepPDF4[langID].NodeType = 5;
-                    m_LangDepPDF4[langID].NodeSubType = 28;
+                    m_LangDepPDF4[langID].NodeType = (int)NodeTypes.File;
+                    m_LangDepPDF4[langID].NodeSubType = (int)NodeSubTypes.AdditionalInfo;
                     m_LangDepPDF4[langID].FileName = ((Item)cmbPDF4.SelectedItem).Value;
-                    m_LangDepPDF4[langID].FileCategory = 5;
+                    m_LangDepPDF4[langID].FileCategory = (int)FileCategories.PDF;
                     m_LangDepPDF4[langID].LanguageID = langID;
                     m_LangDepPDF4[langID].InternalName = "PDF4";
                 }
@@ -799,10 +799,10 @@ namespace Structure
                     m_LangDepPDF5[langID].BinaryContent = DB.GetFileContentUsingFileCache(fileID, false);
                     DB.CloseDBConnection();
                     m_LangDepPDF5[langID].VolatileTag = true;
-                    m_LangDepPDF5[langID].NodeType = 5;
-                    m_LangDepPDF5[langID].NodeSubType = 28;
+                    m_LangDepPDF5[langID].NodeType = (int)NodeTypes.File;
+                    m_LangDepPDF5[langID].NodeSubType = (int)NodeSubTypes.AdditionalInfo;
                     m_LangDepPDF5[langID].FileName = ((Item)cmbPDF5.SelectedItem).Value;
-                    m_LangDepPDF5[langID].FileCategory = 5;
+                    m_LangDepPDF5[langID].FileCategory = (int)FileCategories.PDF;
                     m_LangDepPDF5[langID].LanguageID = langID;
                     m_LangDepPDF5[langID].InternalName = "PDF5";
                 }
@@ -831,10 +831,10 @@ namespace Structure
                     }
                     m_LangDepPDF1[langID].VolatileTag = true;
                     m_LangDepPDF1[langID].BinaryContent = Helper.File2Bytes(openPDFDialog.FileName);
-                    m_LangDepPDF1[langID].NodeType = 5;
-                    m_LangDepPDF1[langID].NodeSubType = 28;
+                    m_LangDepPDF1[langID].NodeType = (int)NodeTypes.File;
+                    m_LangDepPDF1[langID].NodeSubType = (int)NodeSubTypes.AdditionalInfo;
                     m_LangDepPDF1[langID].FileName = Path.GetFileName(openPDFDialog.FileName);
-                    m_LangDepPDF1[langID].FileCategory = 5;
+                    m_LangDepPDF1[langID].FileCategory = (int)FileCategories.PDF;
                     m_LangDepPDF1[langID].LanguageID = langID;
                     m_LangDepPDF1[langID].InternalName = "PDF1";
                 }
@@ -863,10 +863,10 @@ namespace Structure
                     }
                     m_LangDepPDF2[langID].VolatileTag = true;
                     m_LangDepPDF2[langID].BinaryContent = Helper.File2Bytes(openPDFDialog.FileName);
-                    m_LangDepPDF2[langID].NodeType = 5;
-                    m_LangDepPDF2[langID].NodeSubType = 28;
+                    m_LangDepPDF2[langID].NodeType = (int)NodeTypes.File;
+                    m_LangDepPDF2[langID].NodeSubType = (int)NodeSubTypes.AdditionalInfo;
                     m_LangDepPDF2[langID].FileName = Path.GetFileName(openPDFDialog.FileName);
-                    m_LangDepPDF2[langID].FileCategory = 5;
+                    m_LangDepPDF2[langID].FileCategory = (int)FileCategories.PDF;
                     m_LangDepPDF2[langID].LanguageID = langID;
                     m_LangDepPDF2[langID].InternalName = "PDF2";
                 }
@@ -895,10 +895,10 @@ namespace Structure
                     }
                     m_LangDepPDF3[langID].VolatileTag = true;
                     m_LangDepPDF3[langID].BinaryContent = Helper.File2Bytes(openPDFDialog.FileName);
-                    m_LangDepPDF3[langID].NodeType = 5;
-                    m_LangDepPDF3[langID].NodeSubType = 28;
+                    m_LangDepPDF3[langID].NodeType = (int)NodeTypes.File;
+                    m_LangDepPDF3[langID].NodeSubType = (int)NodeSubTypes.AdditionalInfo;
                     m_LangDepPDF3[langID].FileName = Path.GetFileName(openPDFDialog.FileName);
-                    m_LangDepPDF3[langID].FileCategory = 5;
+                    m_LangDepPDF3[langID].FileCategory = (int)FileCategories.PDF;
                     m_LangDepPDF3[langID].LanguageID = langID;
                     m_LangDepPDF3[langID].InternalName = "PDF3";
                 }
@@ -927,10 +927,10 @@ namespace Structure
                     }
                     m_LangDepPDF4[langID].VolatileTag = true;
                     m_LangDepPDF4[langID].BinaryContent = Helper.File2Bytes(openPDFDialog.FileName);
-                    m_LangDepPDF4[langID].NodeType = 5;
-                    m_LangDepPDF4[langID].NodeSubType = 28;
+                    m_LangDepPDF4[langID].NodeType = (int)NodeTypes.File;
+                    m_LangDepPDF4[langID].NodeSubType = (int)NodeSubTypes.AdditionalInfo;
                     m_LangDepPDF4[langID].FileName = Path.GetFileName(openPDFDialog.FileName);
-                    m_LangDepPDF4[langID].FileCategory = 5;
+                    m_LangDepPDF4[langID].FileCategory = (int)FileCategories.PDF;
                     m_LangDepPDF4[langID].LanguageID = langID;
                     m_LangDepPDF4[langID].InternalName = "PDF4";
                 }
@@ -959,10 +959,10 @@ namespace Structure
                     }
                     m_LangDepPDF5[langID].VolatileTag = true;
                     m_LangDepPDF5[langID].BinaryContent = Helper.File2Bytes(openPDFDialog.FileName);
-                    m_LangDepPDF5[langID].NodeType = 5;
-                    m_LangDepPDF5[langID].NodeSubType = 28;
+                    m_LangDepPDF5[langID].NodeType = (int)NodeTypes.File;
+                    m_LangDepPDF5[langID].NodeSubType = (int)NodeSubTypes.AdditionalInfo;
                     m_LangDepPDF5[langID].FileName = Path.GetFileName(openPDFDialog.FileName);
-                    m_LangDepPDF5[langID].FileCategory = 5;
+                    m_LangDepPDF5[langID].FileCategory = (int)FileCategories.PDF;
                     m_LangDepPDF5[langID].LanguageID = langID;
                     m_LangDepPDF5[langID].InternalName = "PDF5";
                 }
@@ -989,7 +989,7 @@ namespace Structure
                             for (int j = luminairePart.Files.Count - 1; j >= 0; j--)
                             {
                                 File f = luminairePart.Files[j];
-                                if (f != null && f.NodeSubType == 28 && f.FileCategory == 5 && // PDF
+                                if (f != null && f.NodeSubType == (int)NodeSubTypes.AdditionalInfo && f.FileCategory == (int)FileCategories.PDF && // PDF
                                     f.InternalName == pdfDictionaries[i][langID].InternalName && f.LanguageID == pdfDictionaries[i][langID].LanguageID)
                                 {
                                     luminairePart.Files.RemoveAt(j);
@@ -1011,7 +1011,7 @@ namespace Structure
                             for (int j = luminairePart.Files.Count - 1; j >= 0; j--)
                             {
                                 File f = luminairePart.Files[j];
-                                if (f != null && f.NodeSubType == 28 && f.FileCategory == 1 && // Picture
+                                if (f != null && f.NodeSubType == (int)NodeSubTypes.AdditionalInfo && f.FileCategory == (int)FileCategories.Picture && // Picture
                                     f.InternalName == picDictionaries[i][langID].InternalName && f.LanguageID == picDictionaries[i][langID].LanguageID)
                                 {
                                     luminairePart.Files.RemoveAt(j);
@@ -1156,11 +1156,11 @@ namespace Structure
 
                     if (group.ContentList[i].Content is File) f = (File)group.ContentList[i].Content;
 
-                    if (f != null && f.NodeSubType == 28 && f.FileCategory == 5) // Delete all files of this type, it will be written fresh afterwards
+                    if (f != null && f.NodeSubType == (int)NodeSubTypes.AdditionalInfo && f.FileCategory == (int)FileCategories.PDF) // Delete all files of this type, it will be written fresh afterwards
                     {
                         group.ContentList.RemoveAt(i);
                     }
-                    else if (f != null && f.NodeSubType == 28 && f.FileCategory == 1) // Pictures
+                    else if (f != null && f.NodeSubType == (int)NodeSubTypes.AdditionalInfo && f.FileCategory == (int)FileCategories.Picture) // Pictures
                     {
                         group.ContentList.RemoveAt(i);
                     }
@@ -1316,10 +1316,10 @@ namespace Structure
                     }
                     m_LangDepPic1[langID].VolatileTag = true;
                     m_LangDepPic1[langID].BinaryContent = Helper.File2Bytes(openPictureDialog.FileName);
-                    m_LangDepPic1[langID].NodeType = 5;
-                    m_LangDepPic1[langID].NodeSubType = 28;
+                    m_LangDepPic1[langID].NodeType = (int)NodeTypes.File;
+                    m_LangDepPic1[langID].NodeSubType = (int)NodeSubTypes.AdditionalInfo;
                     m_LangDepPic1[langID].FileName = Path.GetFileName(openPictureDialog.FileName);
-                    m_LangDepPic1[langID].FileCategory = 1;
+                    m_LangDepPic1[langID].FileCategory = (int)FileCategories.Picture;
                     m_LangDepPic1[langID].LanguageID = langID;
                     m_LangDepPic1[langID].InternalName = "Pic1";
                     pic1.Image = Helper.Bytes2Image(Helper.File2Bytes(openPictureDialog.FileName));
@@ -1365,10 +1365,10 @@ namespace Structure
                     m_LangDepPic1[langID].BinaryContent = DB.GetFileContentUsingFileCache(fileID, false);
                     DB.CloseDBConnection();
                     m_LangDepPic1[langID].VolatileTag = true;
-                    m_LangDepPic1[langID].NodeType = 5;
-                    m_LangDepPic1[langID].NodeSubType = 28;
+                    m_LangDepPic1[langID].NodeType = (int)NodeTypes.File;
+                    m_LangDepPic1[langID].NodeSubType = (int)NodeSubTypes.AdditionalInfo;
                     m_LangDepPic1[langID].FileName = ((Item)cmbPic1.SelectedItem).Value;
-                    m_LangDepPic1[langID].FileCategory = 1;
+                    m_LangDepPic1[langID].FileCategory = (int)FileCategories.Picture;
                     m_LangDepPic1[langID].LanguageID = langID;
                     m_LangDepPic1[langID].InternalName = "Pic1";
                     pic1.Image = Helper.Bytes2Image(m_LangDepPic1[langID].BinaryContent);
@@ -1402,10 +1402,10 @@ namespace Structure
                     m_LangDepPic2[langID].BinaryContent = DB.GetFileContentUsingFileCache(fileID, false);
                     DB.CloseDBConnection();
                     m_LangDepPic2[langID].VolatileTag = true;
-                    m_LangDepPic2[langID].NodeType = 5;
-                    m_LangDepPic2[langID].NodeSubType = 28;
+                    m_LangDepPic2[langID].NodeType = (int)NodeTypes.File;
+                    m_LangDepPic2[langID].NodeSubType = (int)NodeSubTypes.AdditionalInfo;
                     m_LangDepPic2[langID].FileName = ((Item)cmbPic2.SelectedItem).Value;
-                    m_LangDepPic2[langID].FileCategory = 1;
+                    m_LangDepPic2[langID].FileCategory = (int)FileCategories.Picture;
                     m_LangDepPic2[langID].LanguageID = langID;
                     m_LangDepPic2[langID].InternalName = "Pic2";
                     pic2.Image = Helper.Bytes2Image(m_LangDepPic2[langID].BinaryContent);
@@ -1439,10 +1439,10 @@ namespace Structure
                     m_LangDepPic3[langID].BinaryContent = DB.GetFileContentUsingFileCache(fileID, false);
                     DB.CloseDBConnection();
                     m_LangDepPic3[langID].VolatileTag = true;
-                    m_LangDepPic3[langID].NodeType = 5;
-                    m_LangDepPic3[langID].NodeSubType = 28;
+                    m_LangDepPic3[langID].NodeType = (int)NodeTypes.File;
+                    m_LangDepPic3[langID].NodeSubType = (int)NodeSubTypes.AdditionalInfo;
                     m_LangDepPic3[langID].FileName = ((Item)cmbPic3.SelectedItem).Value;
-                    m_LangDepPic3[langID].FileCategory = 1;
+                    m_LangDepPic3[langID].FileCategory = (int)FileCategories.Picture;
                     m_LangDepPic3[langID].LanguageID = langID;
                     m_LangDepPic3[langID].InternalName = "Pic3";
                     pic3.Image = Helper.Bytes2Image(m_LangDepPic3[langID].BinaryContent);
@@ -1476,10 +1476,10 @@ namespace Structure
                     m_LangDepPic4[langID].BinaryContent = DB.GetFileContentUsingFileCache(fileID, false);
                     DB.CloseDBConnection();
                     m_LangDepPic4[langID].VolatileTag = true;
-                    m_LangDepPic4[langID].NodeType = 5;
-                    m_LangDepPic4[langID].NodeSubType = 28;
+                    m_LangDepPic4[langID].NodeType = (int)NodeTypes.File;
+                    m_LangDepPic4[langID].NodeSubType = (int)NodeSubTypes.AdditionalInfo;
                     m_LangDepPic4[langID].FileName = ((Item)cmbPic4.SelectedItem).Value;
-                    m_LangDepPic4[langID].FileCategory = 1;
+                    m_LangDepPic4[langID].FileCategory = (int)FileCategories.Picture;
                     m_LangDepPic4[langID].LanguageID = langID;
                     m_LangDepPic4[langID].InternalName = "Pic4";
                     pic4.Image = Helper.Bytes2Image(m_LangDepPic4[langID].BinaryContent);
@@ -1513,10 +1513,10 @@ namespace Structure
                     m_LangDepPic5[langID].BinaryContent = DB.GetFileContentUsingFileCache(fileID, false);
                     DB.CloseDBConnection();
                     m_LangDepPic5[langID].VolatileTag = true;
-                    m_LangDepPic5[langID].NodeType = 5;
-                    m_LangDepPic5[langID].NodeSubType = 28;
+                    m_LangDepPic5[langID].NodeType = (int)NodeTypes.File;
+                    m_LangDepPic5[langID].NodeSubType = (int)NodeSubTypes.AdditionalInfo;
                     m_LangDepPic5[langID].FileName = ((Item)cmbPic5.SelectedItem).Value;
-                    m_LangDepPic5[langID].FileCategory = 1;
+                    m_LangDepPic5[langID].FileCategory = (int)FileCategories.Picture;
                     m_LangDepPic5[langID].LanguageID = langID;
                     m_LangDepPic5[langID].InternalName = "Pic5";
                     pic5.Image = Helper.Bytes2Image(m_LangDepPic5[langID].BinaryContent);
@@ -1546,10 +1546,10 @@ namespace Structure
                     }
                     m_LangDepPic2[langID].VolatileTag = true;
                     m_LangDepPic2[langID].BinaryContent = Helper.File2Bytes(openPictureDialog.FileName);
-                    m_LangDepPic2[langID].NodeType = 5;
-                    m_LangDepPic2[langID].NodeSubType = 28;
+                    m_LangDepPic2[langID].NodeType = (int)NodeTypes.File;
+                    m_LangDepPic2[langID].NodeSubType = (int)NodeSubTypes.AdditionalInfo;
                     m_LangDepPic2[langID].FileName = Path.GetFileName(openPictureDialog.FileName);
-                    m_LangDepPic2[langID].FileCategory = 1;
+                    m_LangDepPic2[langID].FileCategory = (int)FileCategories.Picture;
                     m_LangDepPic2[langID].LanguageID = langID;
                     m_LangDepPic2[langID].InternalName = "Pic2";
                     pic2.Image = Helper.Bytes2Image(Helper.File2Bytes(openPictureDialog.FileName));
@@ -1585,10 +1585,10 @@ namespace Structure
                     }
                     m_LangDepPic3[langID].VolatileTag = true;
                     m_LangDepPic3[langID].BinaryContent = Helper.File2Bytes(openPictureDialog.FileName);
-                    m_LangDepPic3[langID].NodeType = 5;
-                    m_LangDepPic3[langID].NodeSubType = 28;
+                    m_LangDepPic3[langID].NodeType = (int)NodeTypes.File;
+                    m_LangDepPic3[langID].NodeSubType = (int)NodeSubTypes.AdditionalInfo;
                     m_LangDepPic3[langID].FileName = Path.GetFileName(openPictureDialog.FileName);
-                    m_LangDepPic3[langID].FileCategory = 1;
+                    m_LangDepPic3[langID].FileCategory = (int)FileCategories.Picture;
                     m_LangDepPic3[langID].LanguageID = langID;
                     m_LangDepPic3[langID].InternalName = "Pic3";
                     pic3.Image = Helper.Bytes2Image(Helper.File2Bytes(openPictureDialog.FileName));
@@ -1624,10 +1624,10 @@ namespace Structure
                     }
                     m_LangDepPic4[langID].VolatileTag = true;
                     m_LangDepPic4[langID].BinaryContent = Helper.File2Bytes(openPictureDialog.FileName);
-                    m_LangDepPic4[langID].NodeType = 5;
-                    m_LangDepPic4[langID].NodeSubType = 28;
+                    m_LangDepPic4[langID].NodeType = (int)NodeTypes.File;
+                    m_LangDepPic4[langID].NodeSubType = (int)NodeSubTypes.AdditionalInfo;
                     m_LangDepPic4[langID].FileName = Path.GetFileName(openPictureDialog.FileName);
-                    m_LangDepPic4[langID].FileCategory = 1;
+                    m_LangDepPic4[langID].FileCategory = (int)FileCategories.Picture;
                     m_LangDepPic4[langID].LanguageID = langID;
                     m_LangDepPic4[langID].InternalName = "Pic4";
                     pic4.Image = Helper.Bytes2Image(Helper.File2Bytes(openPictureDialog.FileName));
@@ -1663,10 +1663,10 @@ namespace Structure
                     }
                     m_LangDepPic5[langID].VolatileTag = true;
                     m_LangDepPic5[langID].BinaryContent = Helper.File2Bytes(openPictureDialog.FileName);
-                    m_LangDepPic5[langID].NodeType = 5;
-                    m_LangDepPic5[langID].NodeSubType = 28;
+                    m_LangDepPic5[langID].NodeType = (int)NodeTypes.File;
+                    m_LangDepPic5[langID].NodeSubType = (int)NodeSubTypes.AdditionalInfo;
                     m_LangDepPic5[langID].FileName = Path.GetFileName(openPictureDialog.FileName);
-                    m_LangDepPic5[langID].FileCategory = 1;
+                    m_LangDepPic5[langID].FileCategory = (int)FileCategories.Picture;
                     m_LangDepPic5[langID].LanguageID = langID;
                     m_LangDepPic5[langID].InternalName = "Pic5";
                     pic5.Image = Helper.Bytes2Image(Helper.File2Bytes(openPictureDialog.FileName));
@@ -1868,10 +1868,10 @@ namespace Structure
                     currDict[langID].ID = -1;
                 }
                 currDict[langID].BinaryContent = Helper.File2Bytes(sFile);
-                currDict[langID].NodeType = 5;
-                currDict[langID].NodeSubType = 28;
+                currDict[langID].NodeType = (int)NodeTypes.File;
+                currDict[langID].NodeSubType = (int)NodeSubTypes.AdditionalInfo;
                 currDict[langID].FileName = Path.GetFileName(sFile);
-                currDict[langID].FileCategory = 5;
+                currDict[langID].FileCategory = (int)FileCategories.PDF;
                 currDict[langID].LanguageID = langID;
                 currDict[langID].InternalName = ((TextBox)sender).Name.Replace("txt", string.Empty); 
                 currDict[langID].VolatileTag = true;
@@ -1912,10 +1912,10 @@ namespace Structure
                 }
 
                 currDict[langID].BinaryContent = Helper.File2Bytes(sFile);
-                currDict[langID].NodeType = 5;
-                currDict[langID].NodeSubType = 28;
+                currDict[langID].NodeType = (int)NodeTypes.File;
+                currDict[langID].NodeSubType = (int)NodeSubTypes.AdditionalInfo;
                 currDict[langID].FileName = Path.GetFileName(sFile);
-                currDict[langID].FileCategory = 1;
+                currDict[langID].FileCategory = (int)FileCategories.Picture;
                 currDict[langID].LanguageID = langID;
                 currDict[langID].InternalName = ((TextBox)sender).Name.Replace("txt", string.Empty);
                 currDict[langID].VolatileTag = true;
