@@ -41,11 +41,6 @@ namespace Structure
                     break;
                      }
                 //different language - store it as a translation of tempLDI
-                LDI.Content = name;
-                LDI.ID = tempID;
-                LDI.DialDefined = 1;
-                LDI.InformationTypeID = (int)LanguageDependentInfoTypes.Name;
-                LDI.LangID = langID;
                 tempLDI.Translations[langID] = name;
                 break;
              }
