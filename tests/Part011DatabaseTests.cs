@@ -399,6 +399,25 @@ namespace Tests
             Assert.Equal(3, m_Dba.GetNoEntries("FileContent", false));
         }
 
+        [Fact]
+        public void StructureCheckTakesAGeometrysLampOptionals()
+        {
+            // Assigned -> article -> geometry -> lamp optionals -> two lamps
+            int[,] nodes = { { 101, (int)NodeTypes.Article }, { 102, (int)NodeTypes.Geometry },
+                { 103, (int)NodeTypes.LampOptionals }, { 104, (int)NodeTypes.Lamp }, { 105, (int)NodeTypes.Lamp } };
+            for (int i = 0; i < 5; i++)
+            {
+                m_Dba.ExecuteDBNonQuery("INSERT INTO [Node] ([ID], [NodeTypeID], [NodeSubTypeID], [Label]) VALUES (" + nodes[i, 0] + ", " + nodes[i, 1] + ", 0, 'n')", null, false);
+            }
+            int[,] links = { { 1, 101 }, { 101, 102 }, { 102, 103 }, { 103, 104 }, { 103, 105 } };
+            for (int i = 0; i < 5; i++)
+            {
+                m_Dba.ExecuteDBNonQuery("INSERT INTO [NodeLink] ([ParentID], [ChildID], [SortNo]) VALUES (" + links[i, 0] + ", " + links[i, 1] + ", 0)", null, false);
+            }
+            System.ComponentModel.BackgroundWorker worker = new System.ComponentModel.BackgroundWorker();
+            Assert.True(m_Dba.CheckDBStructure(worker, new System.ComponentModel.DoWorkEventArgs(null)).Result);
+        }
+
         #endregion
 
         #region Error paths

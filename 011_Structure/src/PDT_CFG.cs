@@ -257,6 +257,14 @@ namespace Structure
                         default:
                             return false;
                     }
+                case "LampOptionals":
+                    switch (childType)
+                    {
+                        case "Lamp":
+                            return true;
+                        default:
+                            return false;
+                    }
                 case "Country":
                     switch (childType)
                     {
