@@ -403,16 +403,16 @@ namespace Tests
         public void StructureCheckTakesAGeometrysLampOptionals()
         {
             // Assigned -> article -> geometry -> lamp optionals -> two lamps
-            int[,] nodes = { { 101, (int)NodeTypes.Article }, { 102, (int)NodeTypes.Geometry },
-                { 103, (int)NodeTypes.LampOptionals }, { 104, (int)NodeTypes.Lamp }, { 105, (int)NodeTypes.Lamp } };
-            for (int i = 0; i < 5; i++)
+            int article = m_Dba.CreateNewNode((int)NodeTypes.Article, 0, "Downlight", false);
+            int geometry = m_Dba.CreateNewNode((int)NodeTypes.Geometry, 0, string.Empty, false);
+            int lampOptionals = m_Dba.CreateNewNode((int)NodeTypes.LampOptionals, 0, string.Empty, false);
+            m_Dba.CreateLink(1, TableNames.Node, article, TableNames.Node, 0, false);
+            m_Dba.CreateLink(article, TableNames.Node, geometry, TableNames.Node, 0, false);
+            m_Dba.CreateLink(geometry, TableNames.Node, lampOptionals, TableNames.Node, 0, false);
+            for (int i = 0; i < 2; i++)
             {
-                m_Dba.ExecuteDBNonQuery("INSERT INTO [Node] ([ID], [NodeTypeID], [NodeSubTypeID], [Label]) VALUES (" + nodes[i, 0] + ", " + nodes[i, 1] + ", 0, 'n')", null, false);
-            }
-            int[,] links = { { 1, 101 }, { 101, 102 }, { 102, 103 }, { 103, 104 }, { 103, 105 } };
-            for (int i = 0; i < 5; i++)
-            {
-                m_Dba.ExecuteDBNonQuery("INSERT INTO [NodeLink] ([ParentID], [ChildID], [SortNo]) VALUES (" + links[i, 0] + ", " + links[i, 1] + ", 0)", null, false);
+                int lamp = m_Dba.CreateNewNode((int)NodeTypes.Lamp, 0, string.Empty, false);
+                m_Dba.CreateLink(lampOptionals, TableNames.Node, lamp, TableNames.Node, i, false);
             }
             System.ComponentModel.BackgroundWorker worker = new System.ComponentModel.BackgroundWorker();
             Assert.True(m_Dba.CheckDBStructure(worker, new System.ComponentModel.DoWorkEventArgs(null)).Result);
